@@ -1,0 +1,71 @@
+using AlnoLor;
+using AlnoLor.UI;
+using UnityEngine;
+
+namespace MainGame
+{
+    public class UI_OpenChestMediator : UIMediator
+    {
+        ShopItem _cacheItem;
+        
+        
+        protected override void _OnBindUI()
+        {
+            _BindUI<UI_OpenChest>();
+        }
+
+        protected override void _OnRegistMsg()
+        {
+            _RegistMsg("OPEN_UI_OpenChest", _OnOpenUI);
+            _RegistMsg("CLOSE_UI_OpenChest", _OnCloseUI);
+        }
+
+        protected override void _OnOpenUI(object o)
+        {
+            _cacheItem = o as ShopItem;
+            _GetUI<UI_OpenChest>().cacheItem = _cacheItem;
+            base._OnOpenUI(o);
+        }
+
+        protected override void _OnBindUIEvent()
+        {
+            base._OnBindUIEvent();
+            _GetUI<UI_OpenChest>().onClick_btn_open = _OnClickOpen;
+            _GetUI<UI_OpenChest>().onClick_btn_collect = _OnClickCollect;
+        }
+
+        void _OnClickCollect()
+        {
+            GlobalUnit.audioManager.PlayOneShot(7200000);
+            _GetUI<UI_OpenChest>().CollectChest(() =>
+            {
+                _CloseAllUI();
+                LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
+            });
+        }
+
+        void _OnClickOpen()
+        {
+            var reward = ChestManager.instance.RealOpenChest(_cacheItem.chestData);
+            foreach (var re in reward)
+            {
+                if (re.id == 0)
+                {
+                    GameManager.instance.AddCoin(re.number);
+                }
+                else
+                {
+                    var isNew = RideManager.instance.AddFragment(re.id, re.number);
+                    if (!isNew)
+                    {
+                        var rideData = RideManager.instance.GetRideData(re.id);
+                        GameManager.instance.AddCoin(rideData.valueCoin);
+                    }
+                }
+            }
+            _GetUI<UI_OpenChest>().OpenChest(reward);
+            GlobalUnit.audioManager.PlayOneShot(7200016);
+            LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
+        }
+    }
+}
