@@ -8,7 +8,7 @@ abstract class BasePlayerState : BaseState
         this.id = (int)ePlayerState;
     }
     public PlayerController owner { get; private set; }
-    public EPlayerState currentState { get; private set; }
+    public EPlayerState currentState { get { return (EPlayerState)id; } }
     protected bool _isFinished;
     protected EPlayerState _nextState;
 

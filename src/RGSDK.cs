@@ -28,7 +28,7 @@ class RGSDK
 	private string _deviceType;
 	private string _channelId;
 
-    private string _hostUrl  = "https://www.stats-server.example";
+    private string _hostUrl  = Environment.GetEnvironmentVariable("RGSDK_HOST_URL") ?? "https://www.stats-server.example";
 
     public RGSDK(string gameName,int gameId, string channelId)
 	{

@@ -100,18 +100,6 @@ namespace MainGame
         }
     }
 
-    public enum EChestState
-    {
-        //未解锁
-        NO_OPEN,
-        //新获得
-        NEW_GET,
-        //开启中
-        OPENING,
-        //等领取
-        OPENED,
-    }
-
     class ChestManager
     {
         public List<ChestData> chestList;

@@ -220,7 +220,7 @@ namespace MainGame
 
             this.topScore = topScore;
             LTEventCenter.SendNotify("ON_LOAD_HIGH_SCORE");
-            LocalData.instance.SaveInt(TOP_SCORE_KEY, (int)topScore);
+            LocalData.instance.SaveInt(TOP_SCORE_KEY, (int)(topScore * 10));
             LocalData.instance.SaveAll();
         }
         #endregion

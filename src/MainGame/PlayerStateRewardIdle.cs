@@ -31,7 +31,7 @@ namespace MainGame
 
             if (_lastPressState == false && owner.isPressed)
             {
-                MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.Player1Jump);
+                MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.RIDE_JUMP);
                 owner.velocity = new Vector3(3, 6, 0);
             }
             _lastPressState = owner.isPressed;

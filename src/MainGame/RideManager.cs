@@ -243,7 +243,7 @@ namespace MainGame
 
                 ShopItem newItem = new ShopItem()
                 {
-                    unlockState = data.rideType == ERideState.FRAGMENT?EShopItemSaveState.UNLOCK:EShopItemSaveState.USED,
+                    unlockState = data.rideType == ERideState.FRAGMENT?EShopItemSaveState.LOCKED:EShopItemSaveState.USED,
                     itemType = EShopItemType.RIDE,
                     rideData = _rideDatas[i],
                     isSelected = _selectID == data.id

@@ -37,7 +37,7 @@ namespace MainGame
 
         private void _OnClickOK()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _CloseAllUI();
         }
     }

@@ -42,7 +42,7 @@ namespace MainGame
             {
                 return;
             }
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick2);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUY_COIN);
             GameManager.instance.AddCoin(-_cacheItem.playerConfig.cost_coin);
             ShopManager.instance.UnlockPlayer(_cacheItem, false);
             AlnoLor.LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
@@ -53,7 +53,7 @@ namespace MainGame
 
         private void _OnClickBack()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _CloseAllUI();
         }
     }

@@ -43,7 +43,7 @@ namespace MainGame
 
         private void _OnClickOpen()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _CloseAllUI();
             ChestManager.instance.ForceOpen(_cacheItem.chestData);
             AlnoLor.LTEventCenter.SendNotifyObj("OPEN_UI_OpenChest", _cacheItem);
@@ -51,7 +51,7 @@ namespace MainGame
 
         private void _OnClickOpenNow()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _CloseAllUI();
             int costCoin = (int)_cacheItem.chestData.remainCoin;
             int currentCoin = GameManager.instance.coinCount;
@@ -77,7 +77,7 @@ namespace MainGame
 
         private void _OnClickWatchAD()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             if (ADManager.instance.isRwardAdsLoaded)
             {
                 _CloseAllUI();
@@ -124,7 +124,7 @@ namespace MainGame
 
         private void _OnClickStart()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             ChestManager.instance.StartOpenChest(_cacheItem.chestData);
             _GetUI<UI_ChestDetail>().Refresh();
             AlnoLor.LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");

@@ -56,19 +56,19 @@ namespace MainGame
             //如果是游戏死亡则播放GameOver的音效
             if (!_GetUI<UI_Dead>().isShopBack)
             {
-                MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.GameOver);
+                MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.GAME_OVER);
             }
         }
         private void _OnClickShop()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _CloseAllUI();
             AlnoLor.LTEventCenter.SendNotify("OPEN_SHOP_UI", 2);
         }
 
         private void _OnClickRank()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             bool isSuccess = GameServiceHelper.instance.ShowLeaderBoard();
             if (!isSuccess)
             {
@@ -78,7 +78,7 @@ namespace MainGame
 
         private void _OnClickGetCoin()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             //是否有广告可以弹出
             if (ADManager.instance.isRwardAdsLoaded)
             {
@@ -102,7 +102,7 @@ namespace MainGame
 
         private void _OnClickContinue()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _GetUI<UI_Dead>().SwitchToDead();
         }
 
@@ -110,32 +110,32 @@ namespace MainGame
 
         private void _OnClickRate()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             GameServiceHelper.instance.GoToMarket();
         }
 
         private void _OnClickFacebook()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             Application.OpenURL(FACEBOOK_LINK);
         }
 
         private void _OnClickTwitter()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             Application.OpenURL(TWITTER_LINK);
         }
 
         private void _OnClickInstagram()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             Application.OpenURL(INSTAGRAM_LINK);
         }
 
 
         private void _OnClickWatchAD()
         {
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             MainGame.GlobalUnit.analytics.LogEvent("Revive");
             //是否有广告可以弹出
             if (ADManager.instance.isRwardAdsLoaded)
@@ -188,7 +188,7 @@ namespace MainGame
                 MainGame.GlobalUnit.analytics.LogEvent("Gameover");
             }
       
-            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioFileConfig.ButtonClick);
+            MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             //点击重播之后,需要把自动广告给设置回来,不然会出现bug
             GameManager.instance.ForceWatchAd();
             _CloseAllUI();

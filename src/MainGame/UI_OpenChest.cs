@@ -192,7 +192,7 @@ namespace MainGame
                         var data = RideManager.instance.GetRideData(itemData.id);
                         if (data != null)
                         {
-                            if (data.currentCount > data.maxRequireCount || data.rideType == ERideType.PLUS)
+                            if (data.currentCount > data.maxRequireCount || data.rideType == ERideState.PERFECTIVE)
                             {
                                 item.ChangeToCoin();
                             }

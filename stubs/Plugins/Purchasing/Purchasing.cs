@@ -1,0 +1,135 @@
+// Stands in for Unity IAP (UnityEngine.Purchasing): the billing service initialises at once, lists the products and answers every purchase unpaid.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+
+    public interface IPurchasingModule { }
+    public interface IStoreExtension { }
+
+    public interface IAppleExtensions : IStoreExtension
+    {
+        void RestoreTransactions(Action<bool> callback);
+    }
+
+    public interface IExtensionProvider
+    {
+        T GetExtension<T>() where T : IStoreExtension;
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+        void InitiatePurchase(string productId);
+        void ConfirmPendingPurchase(Product product);
+    }
+
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
+    }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        public static StandardPurchasingModule Instance() { return new StandardPurchasingModule(); }
+    }
+
+    public class ProductDefinition
+    {
+        public ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
+        public string id { get; private set; }
+        public string storeSpecificId { get; private set; }
+        public ProductType type { get; private set; }
+    }
+
+    public class ProductMetadata
+    {
+        public string localizedPriceString { get; internal set; }
+        public string localizedTitle { get; internal set; }
+        public string localizedDescription { get; internal set; }
+        public string isoCurrencyCode { get; internal set; }
+        public decimal localizedPrice { get; internal set; }
+    }
+
+    public class Product
+    {
+        internal Product(ProductDefinition definition)
+        {
+            this.definition = definition;
+            metadata = new ProductMetadata { localizedPriceString = "$0.99", localizedTitle = definition.id, localizedDescription = "", isoCurrencyCode = "USD", localizedPrice = 0.99m };
+        }
+        public ProductDefinition definition { get; private set; }
+        public ProductMetadata metadata { get; private set; }
+        public bool availableToPurchase { get { return true; } }
+        public bool hasReceipt { get { return false; } }
+        public string receipt { get { return null; } }
+        public string transactionID { get { return null; } }
+    }
+
+    public class ProductCollection
+    {
+        internal ProductCollection(Product[] all) { this.all = all; }
+        public Product[] all { get; private set; }
+        public Product WithID(string id) { return Array.Find(all, p => p.definition.id == id); }
+    }
+
+    public class PurchaseEventArgs
+    {
+        internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
+        public Product purchasedProduct { get; private set; }
+    }
+
+    public class ConfigurationBuilder
+    {
+        internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
+
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { return new ConfigurationBuilder(); }
+
+        public ConfigurationBuilder AddProduct(string id, ProductType type)
+        {
+            products.Add(new ProductDefinition(id, type));
+            return this;
+        }
+    }
+
+    public static class UnityPurchasing
+    {
+        class Store : IStoreController, IExtensionProvider, IAppleExtensions
+        {
+            readonly IStoreListener _listener;
+            public Store(IStoreListener listener, ProductCollection products) { _listener = listener; this.products = products; }
+            public ProductCollection products { get; private set; }
+            public T GetExtension<T>() where T : IStoreExtension { return this is T t ? t : default(T); }
+            public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
+            public void ConfirmPendingPurchase(Product product) { }
+
+            public void InitiatePurchase(Product product)
+            {
+                Debug.Log("[IAP] purchase " + (product != null ? product.definition.id : "?") + " not paid");
+                _listener.OnPurchaseFailed(product, PurchaseFailureReason.UserCancelled);
+            }
+
+            public void RestoreTransactions(Action<bool> callback)
+            {
+                Debug.Log("[IAP] restore: nothing owned");
+                callback?.Invoke(true);
+            }
+        }
+
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            var store = new Store(listener, new ProductCollection(builder.products.ConvertAll(d => new Product(d)).ToArray()));
+            Debug.Log("[IAP] initialised with " + builder.products.Count + " products");
+            listener.OnInitialized(store, store);
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+/// <summary>
+/// Runs the built host as a child process, as the README's start command does: with the stand-in
+/// server on 127.0.0.1 (unless told there is none), its own data folder and a script on standard input.
+/// </summary>
+class GameRun : IDisposable
+{
+    public static readonly string Root = _FindRoot();
+    public readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    readonly StringBuilder _serverLog = new StringBuilder();
+
+    public string serverLog { get { lock (_serverLog) return _serverLog.ToString(); } }
+
+    public string Run(string script, double offsetHours = 0, bool withServer = true)
+    {
+        int port = _FreePort();
+        Process server = null;
+        if (withServer)
+        {
+            server = _Start("Server.dll", port + " " + offsetHours.ToString(System.Globalization.CultureInfo.InvariantCulture), null);
+            server.OutputDataReceived += (s, e) => { lock (_serverLog) _serverLog.AppendLine(e.Data); };
+            server.BeginOutputReadLine();
+            _WaitPort(port);
+        }
+        var url = "http://127.0.0.1:" + port;
+        var host = _Start("Host.dll", "", p =>
+        {
+            p.Environment["UNITY_PROJECT_DIR"] = Root;
+            p.Environment["UNITY_DATA_DIR"] = dataDir;
+            p.Environment["GAME_TIME_URL"] = url;
+            p.Environment["RGSDK_HOST_URL"] = url;
+        });
+        var output = host.StandardOutput.ReadToEndAsync();
+        host.StandardInput.Write(script.Replace("\r", "") + "\nquit\n");
+        host.StandardInput.Close();
+        if (!host.WaitForExit(120000))
+            host.Kill(true);
+        Thread.Sleep(withServer ? 300 : 0);
+        if (server != null)
+            server.Kill(true);
+        return output.Result;
+    }
+
+    public void Dispose()
+    {
+        if (Directory.Exists(dataDir))
+            Directory.Delete(dataDir, true);
+    }
+
+    static Process _Start(string dll, string args, Action<ProcessStartInfo> setup)
+    {
+        var info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, dll) + " " + args)
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            UseShellExecute = false,
+        };
+        if (setup != null)
+            setup(info);
+        return Process.Start(info);
+    }
+
+    static int _FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    static void _WaitPort(int port)
+    {
+        for (int i = 0; i < 100; i++)
+        {
+            try { using (new TcpClient("127.0.0.1", port)) return; }
+            catch (SocketException) { Thread.Sleep(100); }
+        }
+    }
+
+    static string _FindRoot()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(dir.FullName, "Game.slnx")))
+            dir = dir.Parent;
+        return dir.FullName;
+    }
+}
