@@ -145,6 +145,7 @@ public class PlayerController : MonoBehaviour
         AUDIO_MOVE1_ID = item.playerConfig.move_audio;
         AUDIO_MOVE2_ID = item.playerConfig.move2_audio;
         AUDIO_DEAD_ID = item.playerConfig.dead_audio;
+        GlobalUnit.audioManager.PreloadAudios(AUDIO_PRELINK_ID, AUDIO_MOVE1_ID, AUDIO_MOVE2_ID, AUDIO_DEAD_ID);
         _playerModel = _ReplaceModel(_playerModel, item.prefabPath, playerRoot);
     }
 

@@ -63,8 +63,8 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f, time;
         [NonSerialized] bool _playing;
         public bool isPlaying => _playing;
-        public void Play() { _playing = clip != null; time = 0f; }
-        public void Stop() { _playing = false; time = 0f; }
+        public void Play() { _playing = clip != null; time = 0f; if (_playing) Debug.Log("[Audio] play " + clip.name); }
+        public void Stop() { if (_playing) Debug.Log("[Audio] stop " + clip.name); _playing = false; time = 0f; }
         public void Pause() => _playing = false;
         public void UnPause() => _playing = clip != null;
         public void PlayOneShot(AudioClip clip) { }
