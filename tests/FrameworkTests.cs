@@ -16,7 +16,9 @@ public class Engine
     static Engine()
     {
         Environment.SetEnvironmentVariable("UNITY_PROJECT_DIR", GameRun.Root);
-        Environment.SetEnvironmentVariable("UNITY_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-unit-" + Guid.NewGuid().ToString("N")));
+        var dataDir = Path.Combine(Path.GetTempPath(), "game-unit-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_DATA_DIR", dataDir);
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true); };
     }
 }
 

@@ -67,8 +67,7 @@ namespace UnityEngine
         public void Stop() { if (_playing) Debug.Log("[Audio] stop " + clip.name); _playing = false; time = 0f; }
         public void Pause() => _playing = false;
         public void UnPause() => _playing = clip != null;
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public void PlayOneShot(AudioClip clip) { Debug.Log("[Audio] one shot " + clip.name); }
     }
 
     public class Animator : Behaviour

@@ -9,6 +9,7 @@ namespace AlnoLor
         public void Init()
         {
             _packageName = Application.identifier;
+            Facebook.Unity.FB.Init();
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Stands in for Google Play Games' PlayGamesPlatform: sign-in succeeds at once, leaderboard scores are kept in memory.
+// Stands in for Google Play Games' PlayGamesPlatform: sign-in succeeds after 1 s, leaderboard scores are kept in a file of the data folder.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
@@ -28,9 +28,12 @@ namespace GooglePlayGames
 
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
-                Debug.Log("[GameService] signed in");
-                callback?.Invoke(true);
+                Later.Run(1f, () =>
+                {
+                    authenticated = true;
+                    Debug.Log("[GameService] signed in");
+                    callback?.Invoke(true);
+                });
             }
         }
 
@@ -59,7 +62,10 @@ namespace GooglePlayGames
         }
 
         static PlayGamesPlatform _instance;
-        readonly Dictionary<string, long> _best = new Dictionary<string, long>();
+        static string _SavePath { get { return System.IO.Path.Combine(Application.persistentDataPath, "leaderboards.json"); } }
+        readonly Dictionary<string, long> _best = System.IO.File.Exists(_SavePath)
+            ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, long>>(System.IO.File.ReadAllText(_SavePath))
+            : new Dictionary<string, long>();
         readonly LocalUser _localUser = new LocalUser();
 
         public static bool DebugLogEnabled { get; set; }
@@ -86,7 +92,10 @@ namespace GooglePlayGames
             }
             long best;
             if (!_best.TryGetValue(board, out best) || score > best)
+            {
                 _best[board] = score;
+                System.IO.File.WriteAllText(_SavePath, Newtonsoft.Json.JsonConvert.SerializeObject(_best));
+            }
             Debug.Log("[GameService] score " + score + " reported to " + board);
             callback?.Invoke(true);
         }

@@ -1,4 +1,4 @@
-// Stands in for Unity IAP (UnityEngine.Purchasing): the billing service initialises at once, lists the products and answers every purchase unpaid.
+// Stands in for Unity IAP (UnityEngine.Purchasing): the billing service connects after 2 s, lists the products and answers every purchase unpaid.
 using System;
 using System.Collections.Generic;
 
@@ -70,8 +70,9 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get { return true; } }
-        public bool hasReceipt { get { return false; } }
-        public string receipt { get { return null; } }
+        string _receipt;
+        public bool hasReceipt { get { return _receipt != null; } }
+        public string receipt { get { return _receipt; } }
         public string transactionID { get { return null; } }
     }
 
@@ -128,8 +129,11 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             var store = new Store(listener, new ProductCollection(builder.products.ConvertAll(d => new Product(d)).ToArray()));
-            Debug.Log("[IAP] initialised with " + builder.products.Count + " products");
-            listener.OnInitialized(store, store);
+            Later.Run(2f, () =>
+            {
+                Debug.Log("[IAP] initialised with " + builder.products.Count + " products");
+                listener.OnInitialized(store, store);
+            });
         }
     }
 }

@@ -1,0 +1,67 @@
+using System.Reflection;
+using AlnoLor.UI;
+using MainGame;
+using Xunit;
+
+[Collection("Engine")]
+public class AdTests
+{
+    static ADManager NewLaunch()
+    {
+        typeof(ADManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        return ADManager.instance;
+    }
+
+    static object Banner(ADManager ads)
+    {
+        return typeof(ADManager).GetField("_banner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ads);
+    }
+
+    [Fact]
+    public void NoAdsDropsTheBannerTellsTheIdleScreenAndOutlivesTheLaunch()
+    {
+        var idle = UIManager.instance.Get<UI_Idle>();
+        idle.Load(null, true);
+        var ads = NewLaunch();
+        Assert.False(ads.isRemovedAds);
+        ads.LoadBanner();
+        Assert.NotNull(Banner(ads));
+        Assert.True(idle.btn_noads.gameObject.activeSelf);
+
+        ads.SetRemoveAds(true);
+        Assert.True(ads.isRemovedAds);
+        Assert.Null(Banner(ads));
+        Assert.False(idle.btn_noads.gameObject.activeSelf);
+
+        ads = NewLaunch();
+        Assert.True(ads.isRemovedAds);
+        ads.LoadBanner();
+        Assert.Null(Banner(ads));
+
+        ads.SetRemoveAds(false);
+        Assert.True(idle.btn_noads.gameObject.activeSelf);
+        Assert.False(NewLaunch().isRemovedAds);
+    }
+
+    [Fact]
+    public void WatchedAdsCallBackAndLoadAgain()
+    {
+        var ads = NewLaunch();
+        int rewards = 0, skips = 0, closed = 0;
+        ads.ShowRewardAds(() => rewards++, () => skips++);
+        ads.ShowNormalAds(() => closed++);
+        Assert.Equal((0, 0, 0), (rewards, skips, closed));
+
+        ads.LoadOtherAds();
+        Assert.True(ads.isRwardAdsLoaded && ads.isInterstitialAdsLoaded);
+        ads.ShowRewardAds(() => rewards++, () => skips++);
+        Assert.Equal((1, 0), (rewards, skips));
+        Assert.True(ads.isRwardAdsLoaded);
+        ads.ShowRewardAds(() => rewards++, () => skips++);
+        Assert.Equal((2, 0), (rewards, skips));
+
+        ads.ShowNormalAds(() => closed++);
+        Assert.Equal(1, closed);
+        Assert.True(ads.isInterstitialAdsLoaded);
+    }
+}
