@@ -18,7 +18,7 @@ public class LinkData
 /// </summary>
 public class PlayerController : MonoBehaviour
 {
-    private const float MAX_LINK_DISTANCE = 30f;
+    private const float MAX_LINK_DISTANCE = 8f;
     private const float HANG_DISTANCE = 4f;
 
     public LinkCMP linkCmp;
@@ -119,12 +119,17 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// 朝一个方向找天花板, 设置连接点
+    /// 朝一个方向找天花板, 够不着就找正上方, 设置连接点
     /// </summary>
     public void CheckRaycast(Vector2 dir)
     {
         Vector2 from = transform.position;
         var hit = Physics2D.Raycast(from, dir, MAX_LINK_DISTANCE, _upLayer);
+        if (!hit)
+        {
+            dir = Vector2.up;
+            hit = Physics2D.Raycast(from, dir, MAX_LINK_DISTANCE, _upLayer);
+        }
         Vector2 point = hit ? hit.point : from + dir.normalized * MAX_LINK_DISTANCE;
         linkData.linkPos = point;
         linkData.linkLength = Vector2.Distance(from, point);

@@ -55,10 +55,10 @@ namespace MainGame
                 }
                 else
                 {
-                    var isNew = RideManager.instance.AddFragment(re.id, re.number);
-                    if (!isNew)
+                    RideManager.instance.AddFragment(re.id, re.number);
+                    var rideData = RideManager.instance.GetRideData(re.id);
+                    if (rideData.currentCount > rideData.maxRequireCount || rideData.rideType == ERideState.PERFECTIVE)
                     {
-                        var rideData = RideManager.instance.GetRideData(re.id);
                         GameManager.instance.AddCoin(rideData.valueCoin);
                     }
                 }
