@@ -20,7 +20,8 @@ public class RunTests
         var script = new StringBuilder(START + "wait 0.25\nup\nwait 0.1\n");
         for (int i = 1; i <= CYCLES; i++)
             script.Append(SWING + (i % 5 == 0 ? "screen\n" : ""));
-        script.Append("wait 4\nscreen\nclick UI_Dead/*panel_continue/*btn_continue\nwait 1\nscreen");
+        script.Append("wait 4\nscreen\nclick UI_Dead/*panel_continue/*btn_continue\nwait 1\nscreen\n"
+            + "click UI_Dead/*panel_dead/*btn_restart\nwait 1\nclick UI_Idle/btns/*btn_chest\nwait 1\nscreen");
         using (var game = new GameRun())
             return game.Run(script.ToString());
     });
@@ -77,11 +78,13 @@ public class RunTests
         Assert.Contains("one shot eat_coin_", output);
         Assert.Contains("one shot eat_energy", output);
         Assert.Contains("one shot eat_fish", output);
-        var dead = screens.Last();
+        var dead = screens[screens.Length - 2];
         Assert.Contains("*panel_dead", dead);
         Assert.True(_Value(dead, "*text_integra") > 100);
         Assert.DoesNotContain("NO CHEST", dead);
         Assert.Matches("\\*img_chest_\\w+ \\[image=[^\\n]*\\n\\s+count \\[text=\"[1-9]", dead);
+        int earned = Regex.Matches(dead, "count \\[text=\"(\\d+)").Sum(m => int.Parse(m.Groups[1].Value));
+        Assert.Equal(earned, Regex.Matches(screens.Last(), "number \\[text=\"(\\d+)").Sum(m => int.Parse(m.Groups[1].Value)));
     }
 
     [Fact]
