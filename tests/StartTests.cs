@@ -46,7 +46,7 @@ public class StartTests
             Assert.DoesNotContain("UI_Sign", afterOk);
             Assert.Contains("UI_Guide", afterOk);
 
-            var sameDay = game.Run("wait 3\nscreen", 1);
+            var sameDay = game.Run("wait 3\nscreen");
             Assert.DoesNotContain("UI_Sign", _Screen(sameDay));
 
             var second = game.Run("wait 3\nscreen\n" + SIGN_OK, 24);

@@ -46,7 +46,7 @@ namespace MainGame
             _sinceTry = Stopwatch.StartNew();
             try
             {
-                using (var client = new HttpClient() { Timeout = TimeSpan.FromSeconds(3) })
+                using (var client = new HttpClient() { Timeout = TimeSpan.FromSeconds(10) })
                 using (var response = await client.GetAsync(_url + "/time"))
                 {
                     if (response.Headers.Date.HasValue)

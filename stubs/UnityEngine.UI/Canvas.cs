@@ -1,7 +1,7 @@
 // Stands in for Unity's Canvas: the sort order and render settings of a UI root; the text screen prints canvases.
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { ScreenSpaceCamera }
 
     public sealed class Canvas : Behaviour
     {
@@ -9,6 +9,5 @@ namespace UnityEngine
         public bool overrideSorting;
         public RenderMode renderMode;
         public Camera worldCamera;
-        public float planeDistance = 100f;
     }
 }

@@ -49,13 +49,6 @@ namespace UnityEngine
 
         public static void SetPointer(bool down) => Input.SetPointer(down);
 
-        // OnApplicationPause(paused) to every running script, as when the app leaves or regains the foreground.
-        public static void Pause(bool paused)
-        {
-            foreach (var mb in _behaviours.ToArray())
-                if (mb._live && !mb._destroyed) Messages.Send(mb, "OnApplicationPause", paused);
-        }
-
         static void Each(MonoBehaviour[] list, string message)
         {
             foreach (var mb in list)
@@ -181,18 +174,15 @@ namespace UnityEngine
         internal readonly float _seconds;
         public WaitForSeconds(float seconds) { _seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour _owner;
-        internal IEnumerator _root;
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal object _wait;
         internal float _resumeAt;
         internal int _frame;
         internal bool _done;
-        internal string _invoke;
     }
 
     static class Coroutines
@@ -201,7 +191,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { _owner = owner, _root = routine };
+            var co = new Coroutine { _owner = owner };
             co._stack.Push(routine);
             _running.Add(co);
             Step(co);
@@ -257,8 +247,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
-        public static float fixedTime => time;
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -272,59 +260,22 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
-        public TouchPhase phase;
-        public int tapCount;
-        public float deltaTime;
-    }
-
     public static class Input
     {
         static readonly object _lock = new object();
-        static bool _want, _pendDown, _pendUp, _held, _down, _up;
-        static readonly Vector3 _pos = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        static bool _want, _held;
 
         internal static void SetPointer(bool down)
         {
-            lock (_lock)
-            {
-                if (down == _want) return;
-                _want = down;
-                if (down) _pendDown = true; else _pendUp = true;
-            }
+            lock (_lock) _want = down;
         }
 
         internal static void Advance()
         {
-            lock (_lock)
-            {
-                _held = _want;
-                _down = _pendDown;
-                _up = _pendUp;
-                _pendDown = _pendUp = false;
-            }
+            lock (_lock) _held = _want;
         }
 
         public static bool GetMouseButton(int button) => button == 0 && _held;
-        public static bool GetMouseButtonDown(int button) => button == 0 && _down;
-        public static bool GetMouseButtonUp(int button) => button == 0 && _up;
-        public static Vector3 mousePosition => _pos;
-        public static bool anyKey => _held;
-        public static bool anyKeyDown => _down;
-        public static bool touchSupported => true;
-        public static int touchCount => _held || _down || _up ? 1 : 0;
-        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) };
-        public static Touch GetTouch(int index)
-        {
-            if (index < 0 || index >= touchCount) throw new ArgumentException("Index out of bounds.");
-            var phase = _down ? TouchPhase.Began : _up && !_held ? TouchPhase.Ended : TouchPhase.Stationary;
-            return new Touch { fingerId = 0, position = _pos, phase = phase, tapCount = 1, deltaTime = Time.unscaledDeltaTime };
-        }
     }
 }
 
@@ -332,11 +283,6 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name => "Main";
-        public int buildIndex => 0;
-        public bool isLoaded => true;
-        public bool IsValid() => true;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects() => SceneManager.roots.FindAll(g => !g._destroyed).ToArray();
     }
 

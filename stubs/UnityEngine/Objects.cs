@@ -22,39 +22,18 @@ namespace UnityEngine
         static bool Dead(Object o) => o is null || o._destroyed;
         public static bool operator ==(Object a, Object b) => Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !Dead(o);
 
         public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
         public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, false, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (!Dead(obj)) HostLoop.QueueDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) => Lifecycle.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Lifecycle.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) { }
-
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) { var all = FindObjectsOfType(type); return all.Length > 0 ? all[0] : null; }
-        public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var found = new List<Object>();
-            foreach (var root in SceneManager.roots.ToArray())
-            {
-                if (!root.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(root)) found.Add(root);
-                foreach (var c in root.GetComponentsInChildren(type, false)) found.Add(c);
-            }
-            return found.ToArray();
-        }
     }
 
     public sealed class GameObject : Object
@@ -68,10 +47,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false, Array.IndexOf(components, typeof(RectTransform)) >= 0)
-        {
-            foreach (var t in components) if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
-        }
         internal GameObject(string name, bool asset, bool rect)
         {
             this.name = name;
@@ -87,7 +62,6 @@ namespace UnityEngine
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && !_destroyed && (_transform._parent is null || _transform._parent._gameObject.activeInHierarchy);
         internal bool live => !_isAsset && activeInHierarchy;
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -129,17 +103,8 @@ namespace UnityEngine
             foreach (var c in _components) if (!c._destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => Cast<T>(GetComponents(typeof(T)));
         public Component[] GetComponents(Type type) => _components.FindAll(c => !c._destroyed && type.IsInstanceOfType(c)).ToArray();
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => GetComponentInChildren(typeof(T), includeInactive) is T t ? t : default;
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            Collect(type, includeInactive, list, true);
-            return list.Count > 0 ? list[0] : null;
-        }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Cast<T>(GetComponentsInChildren(typeof(T), includeInactive));
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
@@ -179,37 +144,6 @@ namespace UnityEngine
             for (int i = 0; i < a.Length; i++) r[i] = (T)(object)a[i];
             return r;
         }
-
-        // A plain name searches active scene objects depth-first; a path starts at a root.
-        public static GameObject Find(string name)
-        {
-            int slash = name.IndexOf('/');
-            foreach (var root in SceneManager.roots.ToArray())
-            {
-                if (!root.activeInHierarchy) continue;
-                if (slash >= 0)
-                {
-                    if (root.name != name.Substring(0, slash)) continue;
-                    var t = root.transform.Find(name.Substring(slash + 1));
-                    if (!(t is null) && t.gameObject.activeInHierarchy) return t.gameObject;
-                    continue;
-                }
-                var g = FindActive(root, name);
-                if (!(g is null)) return g;
-            }
-            return null;
-        }
-        static GameObject FindActive(GameObject go, string name)
-        {
-            if (!go.activeInHierarchy) return null;
-            if (go.name == name) return go;
-            foreach (var ch in go._transform._children)
-            {
-                var g = FindActive(ch._gameObject, name);
-                if (!(g is null)) return g;
-            }
-            return null;
-        }
     }
 
     public class Component : Object
@@ -218,17 +152,11 @@ namespace UnityEngine
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject?.transform;
         public override string name { get => _gameObject?.name; set { if (!(_gameObject is null)) _gameObject.name = value; } }
-        public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
         public bool CompareTag(string t) => _gameObject.tag == t;
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -239,7 +167,6 @@ namespace UnityEngine
             get => m_Enabled;
             set { if (m_Enabled == value) return; m_Enabled = value; if (this is MonoBehaviour mb) mb.EnabledChanged(); }
         }
-        public bool isActiveAndEnabled => m_Enabled && !(gameObject is null) && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -278,33 +205,8 @@ namespace UnityEngine
             }
             return Coroutines.Start(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(c => c._owner == this && c._root == routine);
-        public void StopAllCoroutines() => Coroutines.Stop(c => c._owner == this);
-
-        public void Invoke(string methodName, float time)
-        {
-            var c = StartCoroutine(InvokeLater(methodName, time));
-            if (c != null) c._invoke = methodName;
-        }
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Messages.Send(this, methodName);
-        }
-        public void CancelInvoke() => Coroutines.Stop(c => c._owner == this && c._invoke != null);
-        public void CancelInvoke(string methodName) => Coroutines.Stop(c => c._owner == this && c._invoke == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } public RequireComponent(Type t1, Type t2) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 }

@@ -1,26 +1,15 @@
 // Stands in for the Unity engine's 2D physics: colliders, rigidbodies (state only), raycasts and contact messages.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
+    public enum RigidbodyType2D { Dynamic, Kinematic }
 
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1f, mass = 1f, drag, angularDrag = 0.05f;
         public RigidbodyType2D bodyType;
-        public bool simulated = true, freezeRotation;
+        public bool simulated = true;
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public Vector2 position => transform.position;
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            if (bodyType == RigidbodyType2D.Dynamic) velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
-        }
-        public void MovePosition(Vector2 p) { var t = transform; t.position = new Vector3(p.x, p.y, t.position.z); }
     }
 
     struct Shape2D
@@ -56,17 +45,6 @@ namespace UnityEngine
         internal Vector2 worldCenter => transform.TransformPoint(offset);
         internal virtual Shape2D shape => new Shape2D { c = worldCenter };
         internal bool live => !_destroyed && enabled && !(gameObject is null) && gameObject.live;
-        public Bounds bounds
-        {
-            get
-            {
-                var s = shape;
-                var ext = s.circle ? new Vector2(s.r, s.r) : s.h;
-                return new Bounds(new Vector3(s.c.x, s.c.y, transform.position.z), new Vector3(ext.x * 2f, ext.y * 2f, 0f));
-            }
-        }
-        public bool OverlapPoint(Vector2 point) => shape.Contains(point);
-        public bool IsTouching(Collider2D other) => Shape2D.Overlap(shape, other.shape);
     }
 
     public class BoxCollider2D : Collider2D
@@ -98,40 +76,18 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         internal Collider2D _collider;
-        public Vector2 point, normal, centroid;
-        public float distance, fraction;
-        public Collider2D collider => _collider;
+        public Vector2 point;
+        public float distance;
         public Transform transform => _collider is null ? null : _collider.transform;
-        public Rigidbody2D rigidbody => _collider is null ? null : _collider.attachedRigidbody;
         public static implicit operator bool(RaycastHit2D hit) => !(hit._collider is null);
-    }
-
-    public struct ContactPoint2D
-    {
-        public Vector2 point, normal;
-        public Collider2D collider, otherCollider;
-        public Rigidbody2D rigidbody, otherRigidbody;
     }
 
     public class Collision2D
     {
-        public Collider2D collider, otherCollider;
-        public Rigidbody2D rigidbody, otherRigidbody;
-        public Vector2 relativeVelocity;
-        public ContactPoint2D[] contacts = new ContactPoint2D[0];
-        public bool enabled = true;
-        public GameObject gameObject => collider is null ? null : collider.gameObject;
-        public Transform transform => collider is null ? null : collider.transform;
-        public int contactCount => contacts.Length;
-        public ContactPoint2D GetContact(int index) => contacts[index];
     }
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
         public static bool queriesHitTriggers = true;
 
         internal static readonly List<Collider2D> _all = new List<Collider2D>();
@@ -150,8 +106,6 @@ namespace UnityEngine
             return _all.FindAll(c => c.live);
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var dir = direction.normalized;
@@ -161,28 +115,9 @@ namespace UnityEngine
                 if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
                 if (!RayShape(origin, dir, c.shape, out float t, out Vector2 n) || t > distance) continue;
                 if (!(best._collider is null) && t >= best.distance) continue;
-                best = new RaycastHit2D
-                {
-                    _collider = c, point = origin + dir * t, centroid = origin + dir * t, normal = n, distance = t,
-                    fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance,
-                };
+                best = new RaycastHit2D { _collider = c, point = origin + dir * t, distance = t };
             }
             return best;
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, DefaultRaycastLayers);
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask) => OverlapCircle(point, 0f, layerMask);
-        public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, DefaultRaycastLayers);
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
-        {
-            var probe = new Shape2D { c = point, r = radius, circle = true };
-            foreach (var c in Live())
-            {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
-                var s = c.shape;
-                if (radius <= 0f ? s.Contains(point) : Shape2D.Overlap(s, probe)) return c;
-            }
-            return null;
         }
 
         static bool RayShape(Vector2 o, Vector2 d, Shape2D s, out float t, out Vector2 n)
@@ -263,20 +198,7 @@ namespace UnityEngine
         static void Send(Collider2D self, Collider2D other, string kind, bool trigger)
         {
             if (self._destroyed || self.gameObject is null || !self.gameObject.live) return;
-            object arg = other;
-            if (!trigger)
-            {
-                Vector2 sc = self.shape.c, point = other.shape.Closest(sc), n = sc - point;
-                if (n.sqrMagnitude < 1E-10f) n = sc - other.shape.c;
-                n = n.sqrMagnitude < 1E-10f ? Vector2.up : n.normalized;
-                Rigidbody2D mine = self.attachedRigidbody, theirs = other.attachedRigidbody;
-                var contact = new ContactPoint2D { point = point, normal = n, collider = other, otherCollider = self, rigidbody = theirs, otherRigidbody = mine };
-                arg = new Collision2D
-                {
-                    collider = other, otherCollider = self, rigidbody = theirs, otherRigidbody = mine, contacts = new[] { contact },
-                    relativeVelocity = (theirs is null ? Vector2.zero : theirs.velocity) - (mine is null ? Vector2.zero : mine.velocity),
-                };
-            }
+            object arg = trigger ? other : new Collision2D();
             string message = (trigger ? "OnTrigger" : "OnCollision") + kind + "2D";
             var go = self.gameObject;
             foreach (var mb in go.GetComponents<MonoBehaviour>()) Messages.Send(mb, message, arg);

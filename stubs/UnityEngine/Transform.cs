@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component, IEnumerable
     {
@@ -21,7 +21,6 @@ namespace UnityEngine
         internal virtual void CopyFrom(Transform src) { _lp = src._lp; _lr = src._lr; _ls = src._ls; }
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
-        public Transform root { get { var t = this; while (!(t._parent is null)) t = t._parent; return t; } }
         public int childCount => _children.Count;
         public Transform GetChild(int index)
         {
@@ -64,8 +63,6 @@ namespace UnityEngine
             Lifecycle.Changed(go);
         }
 
-        public int GetSiblingIndex() => _parent is null ? SceneManager.roots.IndexOf(gameObject) : _parent._children.IndexOf(this);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public void SetSiblingIndex(int index)
         {
@@ -91,56 +88,24 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent is null ? _ls : Vector3.Scale(_parent.lossyScale, _ls);
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
         public Vector3 TransformPoint(Vector3 p)
         {
             var v = _lp + _lr * Vector3.Scale(_ls, p);
             return _parent is null ? v : _parent.TransformPoint(v);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (!(_parent is null)) p = _parent.InverseTransformPoint(p);
             return Div(Quaternion.Inverse(_lr) * (p - _lp), _ls);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
 
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
-        public void Translate(Vector3 t) => Translate(t, Space.Self);
-        public void Translate(Vector3 t, Space relativeTo) => position += relativeTo == Space.World ? t : TransformDirection(t);
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
         public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
         public void Rotate(Vector3 euler, Space relativeTo)
         {
             var q = Quaternion.Euler(euler);
             if (relativeTo == Space.Self) _lr = _lr * q; else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
-        public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) _lr = _lr * q; else rotation = q * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            var d = worldPosition - position;
-            if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, worldUp);
         }
 
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x != 0 ? a.x / b.x : 0, b.y != 0 ? a.y / b.y : 0, b.z != 0 ? a.z / b.z : 0);
@@ -149,52 +114,19 @@ namespace UnityEngine
     // anchoredPosition is the local position (the anchor reference point sits at the parent's pivot).
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
-
         internal RectTransform() { }
 
-        [NonSerialized] Vector2 _anchorMin = new Vector2(0.5f, 0.5f), _anchorMax = new Vector2(0.5f, 0.5f);
-        [NonSerialized] Vector2 _pivot = new Vector2(0.5f, 0.5f), _sizeDelta = new Vector2(100f, 100f);
+        [NonSerialized] Vector2 _sizeDelta = new Vector2(100f, 100f);
 
         internal override void CopyFrom(Transform src)
         {
             base.CopyFrom(src);
-            if (src is RectTransform r) { _anchorMin = r._anchorMin; _anchorMax = r._anchorMax; _pivot = r._pivot; _sizeDelta = r._sizeDelta; }
+            if (src is RectTransform r) _sizeDelta = r._sizeDelta;
         }
 
-        public Vector2 anchorMin { get => _anchorMin; set => _anchorMin = value; }
-        public Vector2 anchorMax { get => _anchorMax; set => _anchorMax = value; }
-        public Vector2 pivot { get => _pivot; set => _pivot = value; }
         public Vector2 sizeDelta { get => _sizeDelta; set => _sizeDelta = value; }
         public Vector2 anchoredPosition { get => _lp; set => _lp = new Vector3(value.x, value.y, _lp.z); }
         public Vector3 anchoredPosition3D { get => _lp; set => _lp = value; }
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(_sizeDelta, _pivot);
-            set { var max = offsetMax; _sizeDelta = max - value; anchoredPosition = value + Vector2.Scale(_sizeDelta, _pivot); }
-        }
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + Vector2.Scale(_sizeDelta, Vector2.one - _pivot);
-            set { var min = offsetMin; _sizeDelta = value - min; anchoredPosition = min + Vector2.Scale(_sizeDelta, _pivot); }
-        }
-        public Rect rect
-        {
-            get
-            {
-                var parentSize = _parent is RectTransform p ? p.rect.size : Vector2.zero;
-                var size = _sizeDelta + Vector2.Scale(_anchorMax - _anchorMin, parentSize);
-                return new Rect(-_pivot.x * size.x, -_pivot.y * size.y, size.x, size.y);
-            }
-        }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var parentSize = _parent is RectTransform p ? p.rect.size : Vector2.zero;
-            int i = (int)axis;
-            var s = _sizeDelta;
-            s[i] = size - (_anchorMax[i] - _anchorMin[i]) * parentSize[i];
-            _sizeDelta = s;
-        }
     }
 
     public static class RectTransformUtility

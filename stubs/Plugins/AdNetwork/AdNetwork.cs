@@ -49,18 +49,11 @@ namespace AdNetwork
 
     public class BannerView : BaseAd
     {
-        public bool isShowing { get; private set; }
         public BannerView(string adUnitId) : base(adUnitId) { }
 
-        public void ShowBanner()
-        {
-            isShowing = IsLoaded();
-        }
+        public void ShowBanner() { }
 
-        public void Destroy()
-        {
-            isShowing = false;
-        }
+        public void Destroy() { }
     }
 
     public class InterstitialAd : BaseAd

@@ -7,7 +7,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum Gravity { TOP, BOTTOM, LEFT, RIGHT, CENTER_HORIZONTAL }
+    public enum Gravity { TOP }
 
     public class PlayGamesClientConfiguration
     {
@@ -70,7 +70,6 @@ namespace GooglePlayGames
 
         public static bool DebugLogEnabled { get; set; }
         public static PlayGamesPlatform Instance { get { return _instance ?? (_instance = new PlayGamesPlatform()); } }
-        public Gravity gravityForPopups { get; private set; }
         public ILocalUser localUser { get { return _localUser; } }
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration) { _instance = new PlayGamesPlatform(); }
@@ -81,7 +80,7 @@ namespace GooglePlayGames
             return Instance;
         }
 
-        public void SetGravityForPopups(Gravity gravity) { gravityForPopups = gravity; }
+        public void SetGravityForPopups(Gravity gravity) { }
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {

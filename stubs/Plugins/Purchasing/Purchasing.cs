@@ -4,10 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { NonConsumable }
     public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum InitializationFailureReason { }
+    public enum PurchaseFailureReason { UserCancelled }
 
     public interface IPurchasingModule { }
     public interface IStoreExtension { }
@@ -45,19 +45,8 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; }
         public string id { get; private set; }
-        public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
-    }
-
-    public class ProductMetadata
-    {
-        public string localizedPriceString { get; internal set; }
-        public string localizedTitle { get; internal set; }
-        public string localizedDescription { get; internal set; }
-        public string isoCurrencyCode { get; internal set; }
-        public decimal localizedPrice { get; internal set; }
     }
 
     public class Product
@@ -65,15 +54,10 @@ namespace UnityEngine.Purchasing
         internal Product(ProductDefinition definition)
         {
             this.definition = definition;
-            metadata = new ProductMetadata { localizedPriceString = "$0.99", localizedTitle = definition.id, localizedDescription = "", isoCurrencyCode = "USD", localizedPrice = 0.99m };
         }
         public ProductDefinition definition { get; private set; }
-        public ProductMetadata metadata { get; private set; }
-        public bool availableToPurchase { get { return true; } }
         string _receipt;
         public bool hasReceipt { get { return _receipt != null; } }
-        public string receipt { get { return _receipt; } }
-        public string transactionID { get { return null; } }
     }
 
     public class ProductCollection
@@ -85,7 +69,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
         public Product purchasedProduct { get; private set; }
     }
 

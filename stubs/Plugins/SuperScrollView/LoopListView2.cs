@@ -10,7 +10,6 @@ namespace SuperScrollView
 
     public class LoopListViewItem2 : MonoBehaviour
     {
-        public int ItemIndex { get; set; }
         public string ItemPrefabName { get; set; }
     }
 
@@ -57,7 +56,6 @@ namespace SuperScrollView
                 var item = _onGetItemByIndex(this, i);
                 if (item == null)
                     continue;
-                item.ItemIndex = i;
                 item.transform.SetAsLastSibling();
                 _shown.Add(item);
             }

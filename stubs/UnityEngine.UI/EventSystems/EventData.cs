@@ -24,8 +24,5 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position;
-        public Vector2 pressPosition;
-        public GameObject pointerPress;
     }
 }

@@ -97,8 +97,7 @@ namespace UnityEngine.EventSystems
         // Like Unity's event system: the nearest node from the target up that handles the event gets it.
         static void Send<T>(GameObject go, Action<T, PointerEventData> deliver) where T : class, IEventSystemHandler
         {
-            var p = go.transform.position;
-            var data = new PointerEventData { position = new Vector2(p.x, p.y), pressPosition = new Vector2(p.x, p.y), pointerPress = go };
+            var data = new PointerEventData();
             for (var t = go.transform; t != null; t = t.parent)
             {
                 var handlers = t.GetComponents<Component>().Where(c => c is T && Live(c)).ToList();

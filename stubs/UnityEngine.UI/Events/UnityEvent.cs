@@ -23,11 +23,6 @@ namespace UnityEngine.Events
     {
         public List<PersistentCall> calls = new List<PersistentCall>();
 
-        public int GetPersistentEventCount()
-        {
-            return calls == null ? 0 : calls.Count;
-        }
-
         protected void InvokePersistent(object[] dynamicArgs)
         {
             if (calls == null)
@@ -92,7 +87,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners { get { return _listeners ?? (_listeners = new List<UnityAction>()); } }
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke()
@@ -110,8 +104,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> listeners { get { return _listeners ?? (_listeners = new List<UnityAction<T0>>()); } }
 
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {

@@ -59,12 +59,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-
-        public float normalizedValue
-        {
-            get { return minValue == maxValue ? 0f : (value - minValue) / (maxValue - minValue); }
-            set { this.value = minValue + (maxValue - minValue) * value; }
-        }
     }
 
     public class ScrollRect : MonoBehaviour
@@ -73,9 +67,7 @@ namespace UnityEngine.UI
         public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public RectTransform content;
-        public RectTransform viewport;
         public bool horizontal = true;
-        public bool vertical = true;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         [SerializeField] Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
 
@@ -96,12 +88,6 @@ namespace UnityEngine.UI
         {
             get { return m_NormalizedPosition.x; }
             set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.y; }
-            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
         }
     }
 }
