@@ -30,15 +30,6 @@ public class ChestListTests
         File.WriteAllText(Path.Combine(game.dataDir, "PlayerPrefs.json"), "{\"chest_key\":\"" + Convert.ToBase64String(ms.ToArray()) + "\"}");
     }
 
-    static string[] _Screens(string output)
-    {
-        var found = Regex.Matches(output, "=== screen ===[\\s\\S]*?=== end ===");
-        var screens = new string[found.Count];
-        for (int i = 0; i < found.Count; i++)
-            screens[i] = found[i].Value;
-        return screens;
-    }
-
     static string[] _Rows(string screen)
     {
         return Regex.Split(Regex.Match(screen, "Content[\\s\\S]*?(?=\\nUI_|\\n===)").Value, "item\\(Clone\\)");
@@ -54,7 +45,7 @@ public class ChestListTests
     {
         using (var game = new GameRun())
         {
-            var s = _Screens(game.Run(START + LIST + "screen\n" + UNLOCK + "screen"));
+            var s = GameRun.Screens(game.Run(START + LIST + "screen\n" + UNLOCK + "screen"));
             var rows = _Rows(s[0]);
             Assert.Equal(4, rows.Length);
             Assert.Matches("REGULAR BOX[\\s\\S]*number \\[text=\"0\"\\][\\s\\S]*\"3H\"[\\s\\S]*unlock_coin \\[text=\"30\"\\]", rows[1]);
@@ -70,7 +61,7 @@ public class ChestListTests
         using (var game = new GameRun())
         {
             _Save(game, EChestType.NORMAL, EChestType.NORMAL, EChestType.MIDDLE);
-            var s = _Screens(game.Run("wait 3\n" + LIST + UNLOCK + "screen\nclick UI_Sign/*btn_ok\nwait 1\n" + UNLOCK + "screen"));
+            var s = GameRun.Screens(game.Run("wait 3\n" + LIST + UNLOCK + "screen\nclick UI_Sign/*btn_ok\nwait 1\n" + UNLOCK + "screen"));
             Assert.Contains("*text_content [text=\"NOT enough coin！\"]", s[0]);
             Assert.Contains("number [text=\"2\"]", _Rows(s[0])[1]);
             Assert.Contains("number [text=\"1\"]", _Rows(s[0])[2]);
@@ -79,7 +70,7 @@ public class ChestListTests
             Assert.Contains("number [text=\"1\"]", row);
             Assert.DoesNotContain("btn_unlock", row);
             Assert.Matches("m_text_time \\[text=\"02:59:5\\d\"\\][\\s\\S]*btn_watch_ad[\\s\\S]*m_text_open_coin \\[text=\"160\"\\]", row);
-            Assert.Matches("m_text_time \\[text=\"01:5\\d:\\d\\d\"\\]", _Rows(_Screens(game.Run("wait 3\n" + LIST + "screen", 1))[0])[1]);
+            Assert.Matches("m_text_time \\[text=\"01:5\\d:\\d\\d\"\\]", _Rows(GameRun.Screens(game.Run("wait 3\n" + LIST + "screen", 1))[0])[1]);
         }
     }
 
@@ -89,7 +80,7 @@ public class ChestListTests
         using (var game = new GameRun())
         {
             _Save(game, EChestType.NORMAL);
-            var s = _Screens(game.Run(START + LIST + UNLOCK + AD + "screen"));
+            var s = GameRun.Screens(game.Run(START + LIST + UNLOCK + AD + "screen"));
             Assert.Contains("*text_title [text=\"SUCCESS\"]", s[0]);
             Assert.Contains("*text_content [text=\"WATCH AD SKIPED 30 MINUTES\"]", s[0]);
             Assert.Matches("m_text_time \\[text=\"02:29:5\\d\"\\]", _Rows(s[0])[1]);
@@ -107,7 +98,7 @@ public class ChestListTests
             var later = "wait 3\n" + LIST + "screen\nclick " + ROW + "m_obj_open/btn_open\nwait 1\nscreen\n"
                 + "click UI_OpenChest/*btn_open\nwait 3\nclick UI_OpenChest/*btn_collect\nwait 1\n"
                 + UNLOCK + AD + AD + AD + AD + AD + "screen\nclick " + ROW + "m_obj_unlocking/btn_fast_open\nwait 1\nscreen";
-            var s = _Screens(game.Run(later, 3));
+            var s = GameRun.Screens(game.Run(later, 3));
             var row = _Rows(s[0])[1];
             Assert.Matches("m_text_time \\[text=\"00:00:00\"\\][\\s\\S]*btn_open", row);
             Assert.Contains("UI_OpenChest", s[1]);

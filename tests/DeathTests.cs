@@ -12,11 +12,6 @@ public class DeathTests
         + "down UI_Idle/*img_bg\nwait 0.3\nup\nwait 3\n";
     const string RESULTS = CRASH + "click UI_Dead/*panel_continue/*btn_continue\nwait 0.5\n";
 
-    static string _Screen(string output, int index)
-    {
-        return Regex.Matches(output, "=== screen ===[\\s\\S]*?=== end ===")[index].Value;
-    }
-
     static string _Text(string screen, string node)
     {
         return Regex.Match(screen, Regex.Escape(node) + " \\[text=\"([^\"]*)\"").Groups[1].Value;
@@ -33,12 +28,12 @@ public class DeathTests
         using (var game = new GameRun())
         {
             var output = game.Run(CRASH + "screen\nwait 6\nscreen");
-            var crash = _Screen(output, 0);
+            var crash = GameRun.Screens(output)[0];
             var score = _Text(crash, "*continue_text_score");
             Assert.Contains("*progress_ad [slider=", crash);
             Assert.Equal(score, _Text(crash, "*continue_text_best"));
 
-            var results = _Screen(output, 1);
+            var results = GameRun.Screens(output)[1];
             Assert.DoesNotContain("*panel_continue", results);
             Assert.Equal(score, _Text(results, "*text_score_t"));
             int tokens = int.Parse(_Text(results, "*text_integra"));
@@ -58,11 +53,11 @@ public class DeathTests
         {
             var output = game.Run(CRASH + "screen\nclick UI_Dead/*panel_continue/*btn_ad\nwait 0.5\nscreen\n"
                 + "down\nwait 0.3\nup\nwait 3\nscreen");
-            var score = _Text(_Screen(output, 0), "*continue_text_score");
+            var score = _Text(GameRun.Screens(output)[0], "*continue_text_score");
             Assert.Contains("Revice_succeed", output);
-            Assert.Equal(score, _Text(_Screen(output, 1), "*text_score"));
+            Assert.Equal(score, _Text(GameRun.Screens(output)[1], "*text_score"));
 
-            var second = _Screen(output, 2);
+            var second = GameRun.Screens(output)[2];
             Assert.DoesNotContain("*panel_continue", second);
             var total = _Text(second, "*text_score_t");
             Assert.True(float.Parse(total) > float.Parse(score));
@@ -79,10 +74,10 @@ public class DeathTests
             var output = game.Run(RESULTS + "click UI_Dead/*panel_dead/*btn_restart\nwait 1\nscreen\nwait 60\n"
                 + "down UI_Idle/*img_bg\nwait 0.3\nup\nwait 3\nclick UI_Dead/*panel_continue/*btn_continue\nwait 0.5\n"
                 + "click UI_Dead/*panel_dead/*btn_restart\nwait 1\nscreen");
-            Assert.Contains("UI_Idle", _Screen(output, 0));
+            Assert.Contains("UI_Idle", GameRun.Screens(output)[0]);
             Assert.Single(Regex.Matches(output, "show InterstitialAd"));
             Assert.Matches("show InterstitialAd[\\s\\S]*play bg_idle", output);
-            var idle = _Screen(output, 1);
+            var idle = GameRun.Screens(output)[1];
             Assert.Contains("*text_best", idle);
             Assert.DoesNotContain("UI_Dead", idle);
         }
@@ -94,8 +89,8 @@ public class DeathTests
         using (var game = new GameRun())
         {
             var output = game.Run(RESULTS + "screen\nclick UI_Dead/*panel_dead/*btn_get_coin\nwait 0.5\nscreen");
-            int before = int.Parse(_Text(_Screen(output, 0), "*text_coin"));
-            Assert.Equal((before + 5).ToString(), _Text(_Screen(output, 1), "*text_coin"));
+            int before = int.Parse(_Text(GameRun.Screens(output)[0], "*text_coin"));
+            Assert.Equal((before + 5).ToString(), _Text(GameRun.Screens(output)[1], "*text_coin"));
         }
     }
 

@@ -48,6 +48,13 @@ class GameRun : IDisposable
         return output.Result;
     }
 
+    /// <summary>The screens the host printed, in order.</summary>
+    public static string[] Screens(string output)
+    {
+        return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(
+            System.Text.RegularExpressions.Regex.Matches(output, "=== screen ===[\\s\\S]*?=== end ==="), m => m.Value));
+    }
+
     public void Dispose()
     {
         if (Directory.Exists(dataDir))

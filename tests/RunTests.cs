@@ -26,11 +26,6 @@ public class RunTests
             return game.Run(script.ToString());
     });
 
-    static string[] _Screens(string output)
-    {
-        return Regex.Matches(output, "=== screen ===[\\s\\S]*?=== end ===").Select(m => m.Value).ToArray();
-    }
-
     static float _Value(string screen, string node, string kind = "text")
     {
         var m = Regex.Match(screen, Regex.Escape(node) + " \\[" + kind + "=\"?([\\d.]+)");
@@ -48,7 +43,7 @@ public class RunTests
         using (var game = new GameRun())
         {
             var output = game.Run(START + "wait 0.3\nscreen\nup\nwait 0.5");
-            var screen = _Screens(output)[0];
+            var screen = GameRun.Screens(output)[0];
             Assert.Contains("UI_Fight", screen);
             Assert.InRange(_Score(screen), 0.1f, 0.3f);
             Assert.DoesNotContain("UI_Idle", screen);
@@ -62,7 +57,7 @@ public class RunTests
     {
         var output = _longRun.Value;
         Assert.True(Regex.Matches(output, "one shot swing\\n(.*\\n)?\\[Audio\\] one shot move_").Count > 300);
-        var screens = _Screens(output);
+        var screens = GameRun.Screens(output);
         for (int i = 1; i < 10; i++)
             Assert.InRange(_Score(screens[i]) - _Score(screens[i - 1]), 5 * CYCLE_SECONDS - 0.1f, 5 * CYCLE_SECONDS + 0.1f);
         Assert.True(output.IndexOf("one shot dead") > output.IndexOf(screens[CYCLES / 5 - 1]));
@@ -72,7 +67,7 @@ public class RunTests
     public void PickupsRaiseTokensFillEnergyAndACaughtRaceFishEarnsAChest()
     {
         var output = _longRun.Value;
-        var screens = _Screens(output);
+        var screens = GameRun.Screens(output);
         Assert.True(_Value(screens[0], "*text_token") < _Value(screens[9], "*text_token"));
         Assert.Contains(screens.Take(15), s => _Value(s, "*progress_super", "slider") >= 20 && s.Contains("*text_progress [text=\""));
         Assert.Contains("one shot eat_coin_", output);
@@ -91,7 +86,7 @@ public class RunTests
     public void CheckpointBannersShowAt30_80And120()
     {
         var output = _longRun.Value;
-        var screens = _Screens(output);
+        var screens = GameRun.Screens(output);
         string[] images = { "*img_jingyu", "*img_chengchuan", "*img_yinwuluo" };
         float[] points = { 30, 80, 120 };
         for (int i = 0; i < 3; i++)
@@ -117,7 +112,7 @@ public class RunTests
         var ride = output.Substring(trigger, matches[back - 1].Index);
         Assert.Contains("one shot ride_jump", ride);
         Assert.DoesNotContain("one shot move_", ride);
-        var before = _Screens(output.Substring(0, trigger)).Last();
+        var before = GameRun.Screens(output.Substring(0, trigger)).Last();
         Assert.InRange(_Score(screens[back]) - _Score(before), 0, 3);
         Assert.True(_Score(screens[back + 2]) > _Score(screens[back]));
     }
@@ -129,7 +124,7 @@ public class RunTests
         {
             var output = game.Run(START + "wait 0.3\nup\nwait 3\nscreen\nwait 1\nscreen\nwait 5\nscreen");
             Assert.Contains("[Audio] one shot dead\n[Audio] stop bg_game\n[Audio] one shot game_over", output);
-            var screens = _Screens(output);
+            var screens = GameRun.Screens(output);
             Assert.Contains("*panel_continue", screens[0]);
             Assert.DoesNotContain("*panel_dead", screens[0]);
             var score = _Value(screens[0], "*continue_text_score");
@@ -138,7 +133,7 @@ public class RunTests
             Assert.Contains("*panel_dead", screens[2]);
             Assert.Equal(score, _Value(screens[2], "*text_score_t"));
             var best = game.Run("wait 3\nscreen");
-            Assert.Equal(score, _Value(_Screens(best)[0], "*text_best"));
+            Assert.Equal(score, _Value(GameRun.Screens(best)[0], "*text_best"));
         }
     }
 }

@@ -14,11 +14,6 @@ public class ServiceTests
 {
     const string CLOSE_DIALOGS = "wait 3\nclick UI_Sign/*btn_ok\nwait 0.5\nclick UI_Guide/*btn_ok\nwait 0.5\n";
 
-    static string _Screen(string output, int index)
-    {
-        return Regex.Matches(output, "=== screen ===[\\s\\S]*?=== end ===")[index].Value;
-    }
-
     [Fact]
     public void NoAdsAsksTheStoreWhichAnswersUnpaid()
     {
@@ -26,7 +21,7 @@ public class ServiceTests
         {
             var output = game.Run("wait 0.7\nclick UI_Idle/*btn_noads\nwait 3\nclick UI_Idle/*btn_noads\nwait 0.5\nscreen");
             Assert.Matches("Toast\\]:unconnect iap server[\\s\\S]*initialised[\\s\\S]*purchase selnera_pull_jump_002 not paid", output);
-            Assert.Contains("*btn_noads [button]", _Screen(output, 0));
+            Assert.Contains("*btn_noads [button]", GameRun.Screens(output)[0]);
         }
     }
 
@@ -56,7 +51,7 @@ public class ServiceTests
 
             var next = game.Run("wait 3\nscreen");
             var best = (int.Parse(score) / 10f).ToString("0.0");
-            Assert.Contains("*text_best [text=\"" + best + "\"]", _Screen(next, 0));
+            Assert.Contains("*text_best [text=\"" + best + "\"]", GameRun.Screens(next)[0]);
         }
     }
 

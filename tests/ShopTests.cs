@@ -27,11 +27,6 @@ public class ShopTests
         return "click " + path + W;
     }
 
-    static string[] _Screens(string output)
-    {
-        return Regex.Matches(output, "=== screen ===[\\s\\S]*?=== end ===").Select(m => m.Value).ToArray();
-    }
-
     static string _Item(string screen, string icon)
     {
         return Regex.Match(screen, "image=" + icon + "\\][\\s\\S]*?(?=\\n *item\\d|\\n *itemList|\\nUI_|\\n===)").Value;
@@ -69,7 +64,7 @@ public class ShopTests
         {
             var output = game.Run(START + SHOP + "screen\n" + C("UI_Shop/*btn_ride") + "screen\n" + C("UI_Shop/*btn_chest") + "screen\n"
                 + C("UI_Shop/*btn_charactor") + AD + AD + AD + BACK + "screen\n" + CRASH + C("UI_Dead/*panel_dead/*btn_shop") + "screen\n" + BACK + "screen");
-            var s = _Screens(output);
+            var s = GameRun.Screens(output);
             Assert.Contains("*btn_charactor [button(disabled)]", s[0]);
             Assert.Contains("SELECTED", _Item(s[0], "player_01"));
             Assert.Contains("*btn_ride [button(disabled)]", s[1]);
@@ -91,10 +86,10 @@ public class ShopTests
         using (var game = new GameRun())
         {
             _Prefs(game, "COIN_KEY", 500);
-            var s = _Screens(game.Run(START + SHOP + C(ROW + "item1") + C("UI_BuyItem/*img_bg/*btn_buy") + C(ROW + "item1") + "screen"));
+            var s = GameRun.Screens(game.Run(START + SHOP + C(ROW + "item1") + C("UI_BuyItem/*img_bg/*btn_buy") + C(ROW + "item1") + "screen"));
             Assert.Contains("SELECTED", _Item(s[0], "player_02"));
             Assert.DoesNotContain("SELECTED", _Item(s[0], "player_01"));
-            s = _Screens(game.Run("wait 3\n" + SHOP + "screen\n" + C(ROW + "item0") + "screen"));
+            s = GameRun.Screens(game.Run("wait 3\n" + SHOP + "screen\n" + C(ROW + "item0") + "screen"));
             Assert.Contains("SELECTED", _Item(s[0], "player_02"));
             Assert.Contains("SELECTED", _Item(s[1], "player_01"));
             Assert.DoesNotContain("SELECTED", _Item(s[1], "player_02"));
@@ -106,14 +101,14 @@ public class ShopTests
     {
         using (var game = new GameRun())
         {
-            var s = _Screens(game.Run(START + SHOP + "screen\n" + C(ROW + "item1") + "screen"));
+            var s = GameRun.Screens(game.Run(START + SHOP + "screen\n" + C(ROW + "item1") + "screen"));
             Assert.Matches("coin \\[image=icon_jinbi\\]\\s*desc \\[text=\" 500\"\\]", _Item(s[0], "player_02"));
             Assert.Contains("*text_progress [text=\"100/500\"]", s[1]);
             Assert.Contains("*btn_ok", s[1]);
             Assert.DoesNotContain("*btn_buy", s[1]);
             _Prefs(game, "COIN_KEY", 600);
             var output = game.Run("wait 3\n" + SHOP + C(ROW + "item1") + "screen\n" + C("UI_BuyItem/*img_bg/*btn_buy") + "screen");
-            s = _Screens(output);
+            s = GameRun.Screens(output);
             Assert.Contains("*text_progress [text=\"600/500\"]", s[0]);
             Assert.Contains("*btn_buy [button]", s[0]);
             Assert.Contains("[Audio] one shot buy_coin", output);
@@ -130,7 +125,7 @@ public class ShopTests
         using (var game = new GameRun())
         {
             var output = game.Run(START + SHOP + C(ROW + "item2/ad") + "screen\n" + C("UI_WatchAD/*img_bg/*btn_buy") + "screen\n" + AD + AD + "screen");
-            var s = _Screens(output);
+            var s = GameRun.Screens(output);
             Assert.Contains("UI_WatchAD", s[0]);
             Assert.Contains("desc [text=\"1/3\"]", _Item(s[1], "player_10"));
             Assert.Equal(3, Regex.Matches(output, "\\[Ads\\] show RewardedAd").Count);
@@ -147,7 +142,7 @@ public class ShopTests
         {
             _Prefs(game, "SCORE_KEY", 500, "GAME_COUNT_KEY", 9, "SAVE_OPEN_TIME", DateTime.Now.AddDays(-1).Ticks.ToString());
             const string OK = "click UI_Notice/*img_bg/*btn_ok" + W;
-            var s = _Screens(game.Run("wait 3\nscreen\n" + OK + "screen\n" + OK + START + SHOP + "screen\n" + C(ROW + "item0/lock") + "screen\n"
+            var s = GameRun.Screens(game.Run("wait 3\nscreen\n" + OK + "screen\n" + OK + START + SHOP + "screen\n" + C(ROW + "item0/lock") + "screen\n"
                 + C("UI_AcheiveUnlock/*img_bg/*btn_ok") + BACK + CRASH + C("UI_Dead/*panel_dead/*btn_restart") + "screen"));
             Assert.Matches("UI_Notice[\\s\\S]*SKIN UNLOCKED[\\s\\S]*Score 50 in one run", s[0]);
             Assert.Contains("*img_node", s[0]);
@@ -171,7 +166,7 @@ public class ShopTests
                 new RideData { id = 203, currentCount = 3, maxRequireCount = 10, rideType = ERideState.FRAGMENT } });
             var output = game.Run(START + SHOP + C("UI_Shop/*btn_ride") + C(ROW + "item2") + "screen\n" + C("UI_MergeItem/*img_bg/*btn_ok") + C(ROW + "item1")
                 + "screen\n" + C("UI_MergeItem/*img_bg/*btn_megre") + "screen\n" + C("UI_MergeRide/*btn_ok") + C(ROW + "item1") + "screen");
-            var s = _Screens(output);
+            var s = GameRun.Screens(output);
             Assert.Contains("*text_progress [text=\"3/10\"]", s[0]);
             Assert.DoesNotContain("*btn_megre", s[0]);
             Assert.Contains("*text_progress [text=\"5/5\"]", s[1]);
@@ -193,11 +188,11 @@ public class ShopTests
             const string CHESTS = SHOP + "click UI_Shop/*btn_chest" + W;
             const string OPEN = "click UI_OpenChest/*btn_open\nwait 2\nscreen\nclick UI_OpenChest/*btn_collect" + W + "screen\n";
             const string D = "UI_ChestDetail/img_bg/*btn_";
-            var s = _Screens(game.Run("wait 3\n" + CHESTS + "screen\n" + C(ROW + "item1") + "screen", 0, false));
+            var s = GameRun.Screens(game.Run("wait 3\n" + CHESTS + "screen\n" + C(ROW + "item1") + "screen", 0, false));
             Assert.Contains("desc [text=\"3H\"]", _Item(s[0], "baoxiang_1"));
             Assert.Contains("*text_content [text=\"Failed to connect time server\"]", s[1]);
             Assert.DoesNotContain("UI_ChestDetail", s[1]);
-            s = _Screens(game.Run(START + CHESTS + C(ROW + "item1") + "screen\n" + C(D + "start") + "screen\n" + C(D + "watchAD") + "screen\n"
+            s = GameRun.Screens(game.Run(START + CHESTS + C(ROW + "item1") + "screen\n" + C(D + "start") + "screen\n" + C(D + "watchAD") + "screen\n"
                 + C("UI_Notice/*img_bg/*btn_ok") + C(ROW + "item1") + "screen\n" + C(ROW + "item0") + C(D + "openNow") + "screen\n" + OPEN
                 + C(ROW + "item0") + C(D + "start") + C("UI_Shop/*btn_ride") + "screen"));
             Assert.Contains("*text_title [text=\"NORMAL CHEST\"]", s[0]);
@@ -211,7 +206,7 @@ public class ShopTests
             Assert.True(int.Parse(Regex.Match(s[5], "\\*text_coin \\[text=\"(\\d+)").Groups[1].Value) >= 1020);
             Assert.DoesNotContain("UI_OpenChest", s[6]);
             Assert.Contains("desc [text=\"1/5\"]", _Item(s[7], "ride_02"));
-            s = _Screens(game.Run("wait 3\n" + CHESTS + "screen\n" + C(ROW + "item0") + OPEN, 9));
+            s = GameRun.Screens(game.Run("wait 3\n" + CHESTS + "screen\n" + C(ROW + "item0") + OPEN, 9));
             Assert.Contains("desc [text=\"OPEN\"]", _Item(s[0], "baoxiang_2"));
             Assert.Contains("[image=ride_02]", s[1]);
             Assert.Contains("*text_empty", s[2]);

@@ -96,18 +96,7 @@ namespace AlnoLor.UI
             }
             TryBindUIEvent();
 
-            _isOpened = true;
-            _isShowed = false;
-            int serial = ++_serial;
-            _waitCount = _uiList.Count;
-            foreach (var ui in _uiList.ToArray())
-            {
-                if (serial != _serial)
-                {
-                    break;
-                }
-                ui.Show(v => _OnUIFinished(serial));
-            }
+            _SwitchAll(true);
         }
 
         protected virtual void _OnCloseUI(object o)
@@ -121,7 +110,15 @@ namespace AlnoLor.UI
             {
                 return;
             }
-            _isOpened = false;
+            _SwitchAll(false);
+        }
+
+        /// <summary>
+        /// 打开或关闭所有界面, 全部完成后回调一次; 中途再次切换时旧的回调作废
+        /// </summary>
+        private void _SwitchAll(bool isOpen)
+        {
+            _isOpened = isOpen;
             _isShowed = false;
             int serial = ++_serial;
             _waitCount = _uiList.Count;
@@ -131,7 +128,14 @@ namespace AlnoLor.UI
                 {
                     break;
                 }
-                ui.Hide(v => _OnUIFinished(serial));
+                if (isOpen)
+                {
+                    ui.Show(v => _OnUIFinished(serial));
+                }
+                else
+                {
+                    ui.Hide(v => _OnUIFinished(serial));
+                }
             }
         }
 
