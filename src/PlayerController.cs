@@ -19,6 +19,7 @@ public class LinkData
 public class PlayerController : MonoBehaviour
 {
     private const float MAX_LINK_DISTANCE = 8f;
+    private const float MAX_UP_DISTANCE = 30f;
     private const float HANG_DISTANCE = 4f;
 
     public LinkCMP linkCmp;
@@ -128,7 +129,7 @@ public class PlayerController : MonoBehaviour
         if (!hit)
         {
             dir = Vector2.up;
-            hit = Physics2D.Raycast(from, dir, MAX_LINK_DISTANCE, _upLayer);
+            hit = Physics2D.Raycast(from, dir, MAX_UP_DISTANCE, _upLayer);
         }
         Vector2 point = hit ? hit.point : from + dir.normalized * MAX_LINK_DISTANCE;
         linkData.linkPos = point;

@@ -107,15 +107,20 @@ public class ShopTests
             Assert.Contains("*btn_ok", s[1]);
             Assert.DoesNotContain("*btn_buy", s[1]);
             _Prefs(game, "COIN_KEY", 600);
-            var output = game.Run("wait 3\n" + SHOP + C(ROW + "item1") + "screen\n" + C("UI_BuyItem/*img_bg/*btn_buy") + "screen");
+            var output = game.Run("wait 3\n" + CRASH + C("UI_Dead/*panel_dead/*btn_shop") + C(ROW + "item1") + "screen\n"
+                + C("UI_BuyItem/*img_bg/*btn_buy") + "screen\n" + BACK + C("UI_Dead/*panel_dead/*btn_restart"));
             s = GameRun.Screens(output);
-            Assert.Contains("*text_progress [text=\"600/500\"]", s[0]);
+            var coins = int.Parse(Regex.Match(s[0], "\\*text_progress \\[text=\"(\\d+)/500\"\\]").Groups[1].Value);
+            Assert.True(coins >= 600);
             Assert.Contains("*btn_buy [button]", s[0]);
             Assert.Contains("[Audio] one shot buy_coin", output);
             Assert.DoesNotContain("UI_BuyItem", s[1]);
-            Assert.Contains("*text_coin [text=\"100\"]", s[1]);
+            Assert.Contains("*text_coin [text=\"" + (coins - 500) + "\"]", s[1]);
             Assert.DoesNotContain("LOCKED", _Item(s[1], "player_02"));
             Assert.DoesNotContain("500", _Item(s[1], "player_02"));
+            s = GameRun.Screens(game.Run("wait 3\n" + SHOP + "screen"));
+            Assert.Contains("*text_coin [text=\"" + (coins - 500) + "\"]", s[0]);
+            Assert.DoesNotContain("LOCKED", _Item(s[0], "player_02"));
         }
     }
 
@@ -140,10 +145,14 @@ public class ShopTests
     {
         using (var game = new GameRun())
         {
-            _Prefs(game, "SCORE_KEY", 500, "GAME_COUNT_KEY", 9, "SAVE_OPEN_TIME", DateTime.Now.AddDays(-1).Ticks.ToString());
+            var played = new ShopSaveData { selectRoldID = 101 };
+            foreach (var id in new[] { 101, 102, 106, 110 })
+                played.saveData[id] = (int)EShopItemSaveState.USED;
+            _Prefs(game, "SCORE_KEY", 500, "GAME_COUNT_KEY", 9, "SAVE_OPEN_TIME", DateTime.Now.AddDays(-1).Ticks.ToString(), ShopSaveData.STORE_KEY, played);
             const string OK = "click UI_Notice/*img_bg/*btn_ok" + W;
+            const string LOCK_OK = "click UI_AcheiveUnlock/*img_bg/*btn_ok" + W;
             var s = GameRun.Screens(game.Run("wait 3\nscreen\n" + OK + "screen\n" + OK + START + SHOP + "screen\n" + C(ROW + "item0/lock") + "screen\n"
-                + C("UI_AcheiveUnlock/*img_bg/*btn_ok") + BACK + CRASH + C("UI_Dead/*panel_dead/*btn_restart") + "screen"));
+                + LOCK_OK + C(ROW + "item1/lock") + "screen\n" + LOCK_OK + C(ROW + "item2") + BACK + CRASH + C("UI_Dead/*panel_dead/*btn_restart") + "screen\n" + OK + "screen"));
             Assert.Matches("UI_Notice[\\s\\S]*SKIN UNLOCKED[\\s\\S]*Score 50 in one run", s[0]);
             Assert.Contains("*img_node", s[0]);
             Assert.Matches("UI_Notice[\\s\\S]*SKIN UNLOCKED[\\s\\S]*Play 2 days in a row", s[1]);
@@ -152,7 +161,9 @@ public class ShopTests
             Assert.Contains("LOCKED", _Item(s[2], "player_04"));
             Assert.Contains("*text_content [text=\"Play 10 runs\"]", s[3]);
             Assert.Contains("*text_progress [text=\"9/10\"]", s[3]);
-            Assert.Matches("UI_Notice[\\s\\S]*SKIN UNLOCKED[\\s\\S]*Play 10 runs", s[4]);
+            Assert.Contains("*text_progress [text=\"4/5\"]", s[4]);
+            Assert.Matches("UI_Notice[\\s\\S]*SKIN UNLOCKED[\\s\\S]*Play 10 runs", s[5]);
+            Assert.Matches("UI_Notice[\\s\\S]*SKIN UNLOCKED[\\s\\S]*Collect 5 skins", s[6]);
         }
     }
 

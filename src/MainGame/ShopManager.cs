@@ -127,6 +127,7 @@ namespace MainGame
         private bool _RefreshShopItems()
         {
             bool needUpdate = false;
+            playedItemCount = _playerList.FindAll(item => item.unlockState == EShopItemSaveState.USED).Count;
             foreach (var playerItem in _playerList)
             {
                 if (playerItem.isUnlocked)

@@ -80,7 +80,6 @@ namespace MainGame
 					text_progress.text = string.Format(format, (int)GameManager.instance.reliveScore, cacheItem.playerConfig.numb);
 					break;
 				case EShopItemUnlockType.COLLECTION:
-					Debug.LogError("未完成");
 					text_progress.text = string.Format(format, ShopManager.instance.playedItemCount, cacheItem.playerConfig.numb);
 					break;
 			}

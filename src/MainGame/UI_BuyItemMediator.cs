@@ -45,6 +45,7 @@ namespace MainGame
             MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUY_COIN);
             GameManager.instance.AddCoin(-_cacheItem.playerConfig.cost_coin);
             ShopManager.instance.UnlockPlayer(_cacheItem, false);
+            ShopManager.instance.SaveAll();
             AlnoLor.LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
             _CloseAllUI();
 
