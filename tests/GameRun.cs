@@ -4,7 +4,10 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
+using System.Threading.Tasks;
+
+// The tests that start the host run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
 /// Runs the built host as a child process, as the README's start command does: with the stand-in
@@ -21,14 +24,7 @@ class GameRun : IDisposable
     public string Run(string script, double offsetHours = 0, bool withServer = true)
     {
         int port = _FreePort();
-        Process server = null;
-        if (withServer)
-        {
-            server = _Start("Server.dll", port + " " + offsetHours.ToString(System.Globalization.CultureInfo.InvariantCulture), null);
-            server.OutputDataReceived += (s, e) => { lock (_serverLog) _serverLog.AppendLine(e.Data); };
-            server.BeginOutputReadLine();
-            _WaitPort(port);
-        }
+        Process server = withServer ? _StartServer(ref port, offsetHours) : null;
         var url = "http://127.0.0.1:" + port;
         var host = _Start("Host.dll", "", p =>
         {
@@ -42,9 +38,14 @@ class GameRun : IDisposable
         host.StandardInput.Close();
         if (!host.WaitForExit(120000))
             host.Kill(true);
-        Thread.Sleep(withServer ? 300 : 0);
         if (server != null)
+        {
             server.Kill(true);
+            server.WaitForExit();
+        }
+        var failed = System.Text.RegularExpressions.Regex.Match(output.Result, "\\[NetTime\\] unavailable.*");
+        if (withServer && failed.Success)
+            throw new Exception("The launch's time request failed: " + failed.Value);
         return output.Result;
     }
 
@@ -83,12 +84,26 @@ class GameRun : IDisposable
         return port;
     }
 
-    static void _WaitPort(int port)
+    /// <summary>Starts the stand-in server and waits until it says it listens; another port if this one was taken meanwhile.</summary>
+    Process _StartServer(ref int port, double offsetHours)
     {
-        for (int i = 0; i < 100; i++)
+        for (int attempt = 1; ; attempt++)
         {
-            try { using (new TcpClient("127.0.0.1", port)) return; }
-            catch (SocketException) { Thread.Sleep(100); }
+            var server = _Start("Server.dll", port + " " + offsetHours.ToString(System.Globalization.CultureInfo.InvariantCulture), null);
+            var firstLine = new TaskCompletionSource<string>();
+            server.OutputDataReceived += (s, e) =>
+            {
+                firstLine.TrySetResult(e.Data);
+                if (e.Data != null)
+                    lock (_serverLog) _serverLog.AppendLine(e.Data);
+            };
+            server.BeginOutputReadLine();
+            if (firstLine.Task.Wait(30000) && firstLine.Task.Result != null && firstLine.Task.Result.StartsWith("[Server] listening on 127.0.0.1:" + port + ","))
+                return server;
+            server.Kill(true);
+            if (attempt == 3)
+                throw new Exception("The stand-in server is not listening on port " + port + ": " + (firstLine.Task.IsCompleted ? firstLine.Task.Result ?? "it ended" : "no answer in 30 s"));
+            port = _FreePort();
         }
     }
 

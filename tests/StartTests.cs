@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -33,7 +34,9 @@ public class StartTests
     {
         using (var game = new GameRun())
         {
-            var first = game.Run("wait 3\nscreen\n" + SIGN_OK);
+            // the server's clock at today's local noon, so that two launches at one offset fall on one day
+            var noon = (DateTime.Today.AddHours(12) - DateTime.Now).TotalHours;
+            var first = game.Run("wait 3\nscreen\n" + SIGN_OK, noon);
             Assert.Contains("obj_select", _SignItem(GameRun.Screens(first)[0], 1));
             Assert.DoesNotContain("obj_select", _SignItem(GameRun.Screens(first)[0], 2));
             var afterOk = GameRun.Screens(first)[1];
@@ -41,19 +44,19 @@ public class StartTests
             Assert.DoesNotContain("UI_Sign", afterOk);
             Assert.Contains("UI_Guide", afterOk);
 
-            var sameDay = game.Run("wait 3\nscreen");
+            var sameDay = game.Run("wait 3\nscreen", noon);
             Assert.DoesNotContain("UI_Sign", GameRun.Screens(sameDay)[0]);
 
-            var second = game.Run("wait 3\nscreen\n" + SIGN_OK, 24);
+            var second = game.Run("wait 3\nscreen\n" + SIGN_OK, noon + 24);
             Assert.Contains("obj_select", _SignItem(GameRun.Screens(second)[0], 2));
             Assert.Contains("*text_coin [text=\"400\"]", GameRun.Screens(second)[1]);
 
-            game.Run("wait 3\n" + SIGN_OK, 48);
-            game.Run("wait 3\n" + SIGN_OK, 72);
-            var fifth = game.Run("wait 3\n" + SIGN_OK, 96);
+            game.Run("wait 3\n" + SIGN_OK, noon + 48);
+            game.Run("wait 3\n" + SIGN_OK, noon + 72);
+            var fifth = game.Run("wait 3\n" + SIGN_OK, noon + 96);
             Assert.Contains("Day_5_check_in", fifth);
             Assert.Contains("*text_coin [text=\"1900\"]", GameRun.Screens(fifth)[0]);
-            Assert.DoesNotContain("UI_Sign", GameRun.Screens(game.Run("wait 3\nscreen", 120))[0]);
+            Assert.DoesNotContain("UI_Sign", GameRun.Screens(game.Run("wait 3\nscreen", noon + 120))[0]);
         }
     }
 
