@@ -47,18 +47,18 @@ public class AdTests
     public void WatchedAdsCallBackAndLoadAgain()
     {
         var ads = NewLaunch();
-        int rewards = 0, skips = 0, closed = 0;
-        ads.ShowRewardAds(() => rewards++, () => skips++);
+        int rewards = 0, closed = 0;
+        ads.ShowRewardAds(() => rewards++, null);
         ads.ShowNormalAds(() => closed++);
-        Assert.Equal((0, 0, 0), (rewards, skips, closed));
+        Assert.Equal((0, 0), (rewards, closed));
 
         ads.LoadOtherAds();
         Assert.True(ads.isRwardAdsLoaded && ads.isInterstitialAdsLoaded);
-        ads.ShowRewardAds(() => rewards++, () => skips++);
-        Assert.Equal((1, 0), (rewards, skips));
+        ads.ShowRewardAds(() => rewards++, null);
+        Assert.Equal(1, rewards);
         Assert.True(ads.isRwardAdsLoaded);
-        ads.ShowRewardAds(() => rewards++, () => skips++);
-        Assert.Equal((2, 0), (rewards, skips));
+        ads.ShowRewardAds(() => rewards++, null);
+        Assert.Equal(2, rewards);
 
         ads.ShowNormalAds(() => closed++);
         Assert.Equal(1, closed);

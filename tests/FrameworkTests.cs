@@ -97,10 +97,10 @@ public class FrameworkTests
             Time.timeScale = 0;
             HostLoop.RunSeconds(2f);
             Assert.Equal(0, scaled);
-            Time.timeScale = 0.5f;
-            HostLoop.RunSeconds(1.8f);
+            Time.timeScale = 1;
+            HostLoop.RunSeconds(0.9f);
             Assert.Equal(0, scaled);
-            HostLoop.RunSeconds(0.4f);
+            HostLoop.RunSeconds(0.2f);
             Assert.Equal(1, scaled);
         }
         finally

@@ -83,8 +83,6 @@ public class PurchaseTests
         }
         public ProductCollection products { get; private set; }
         public void InitiatePurchase(Product product) { }
-        public void InitiatePurchase(string productId) { }
-        public void ConfirmPendingPurchase(Product product) { }
         public T GetExtension<T>() where T : IStoreExtension { return default(T); }
     }
 

@@ -214,7 +214,7 @@ public class ShopTests
             Assert.Contains("*text_content [text=\"Another unlock is in progress\"]", s[3]);
             Assert.Contains("*text_coin [text=\"970\"]", s[4]);
             Assert.Matches("rewardCotent\\s*item\\(Clone\\) \\[image=icon_jinbi\\]\\s*m_count \\[text=\"50\"\\]\\s*item\\(Clone\\) \\[image=ride_02\\]\\s*m_count \\[text=\"1\"\\]", s[5]);
-            Assert.True(int.Parse(Regex.Match(s[5], "\\*text_coin \\[text=\"(\\d+)").Groups[1].Value) >= 1020);
+            Assert.Contains("*text_coin [text=\"1020\"]", s[5]);
             Assert.DoesNotContain("UI_OpenChest", s[6]);
             Assert.Contains("desc [text=\"1/5\"]", _Item(s[7], "ride_02"));
             s = GameRun.Screens(game.Run("wait 3\n" + CHESTS + "screen\n" + C(ROW + "item0") + OPEN, 9));

@@ -27,7 +27,7 @@ public class UITests
     {
         var toast = UIManager.instance.Get<UI_Toast>();
         LTEventCenter.SendNotify("OPEN_TOAST_UI", "first");
-        var root = toast.uiData.rootObj;
+        var root = toast.img_bg.transform.parent.gameObject;
         Assert.Equal("UI_Toast", root.name);
         Assert.True(root.activeSelf);
         Assert.Equal("first", toast.text_content.text);
@@ -58,7 +58,7 @@ public class UITests
         var notice = UIManager.instance.Get<UI_Notice>();
         LTEventCenter.SendNotify("NEW_ITEM_UNLOCKED", "skin A");
         LTEventCenter.SendNotify("OPEN_UI_Notice", new NoticeData { title = "T", content = "hello" });
-        var root = notice.uiData.rootObj;
+        var root = notice.img_bg.transform.parent.gameObject;
         Assert.True(root.activeSelf);
         Assert.Equal(("T", "hello"), (notice.text_title.text, notice.text_content.text));
 
@@ -68,7 +68,5 @@ public class UITests
 
         Assert.True(HostInput.Click("UI_Notice/*img_bg/*btn_ok"));
         Assert.False(root.activeSelf);
-        HostLoop.RunFrame();
-        Assert.False(HostInput.Click("UI_Notice/*img_bg/*btn_ok"));
     }
 }

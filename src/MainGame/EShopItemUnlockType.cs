@@ -5,7 +5,6 @@ namespace MainGame
     /// </summary>
     static class EShopItemUnlockType
     {
-        public const int COIN = 1001;
         public const int SCORE = 1002;
         public const int HIDE = 1003;
         public const int HIDE_COUNT = 1004;

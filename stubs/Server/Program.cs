@@ -1,5 +1,5 @@
 // Stand-in for the game's stats and time server: logs RGSDK's reports decoded, and answers every
-// request with the server's time (Date header and body), moved by a clock offset setting.
+// request with the server's time (Date header), moved by a clock offset setting.
 // Usage: Server [port] [offsetHours]
 using System;
 using System.Globalization;
@@ -31,11 +31,7 @@ static class Program
                 catch (FormatException) { decoded = "(not Base64) " + body; }
                 Console.WriteLine("[Server] report " + request.Url.AbsolutePath + " " + decoded);
             }
-            var now = DateTime.UtcNow.AddHours(offsetHours);
-            var answer = Encoding.UTF8.GetBytes(now.ToString("o", CultureInfo.InvariantCulture));
-            context.Response.Headers.Set("Date", now.ToString("r", CultureInfo.InvariantCulture));
-            context.Response.ContentLength64 = answer.Length;
-            context.Response.OutputStream.Write(answer, 0, answer.Length);
+            context.Response.Headers.Set("Date", DateTime.UtcNow.AddHours(offsetHours).ToString("r", CultureInfo.InvariantCulture));
             context.Response.Close();
             Console.Out.Flush();
         }

@@ -7,8 +7,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         static readonly List<Camera> _all = new List<Camera>();
-        public bool orthographic;
-        public float orthographicSize = 5f, fieldOfView = 60f;
+        public float fieldOfView = 60f;
 
         public Camera() { _all.Add(this); }
 
@@ -25,7 +24,7 @@ namespace UnityEngine
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
 
-        float HalfHeightAt(float depthZ) => orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depthZ;
+        float HalfHeightAt(float depthZ) => Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depthZ;
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
@@ -63,7 +62,7 @@ namespace UnityEngine
     public sealed class AnimationState
     {
         public string name;
-        public float time, weight;
+        public float time;
         public bool enabled;
     }
 
@@ -88,7 +87,6 @@ namespace UnityEngine
             foreach (var s in _states.Values) s.enabled = false;
             var st = this[animation];
             st.enabled = true;
-            st.weight = 1f;
             _playing = animation;
             return true;
         }
@@ -122,9 +120,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [NonSerialized] bool _playing, _paused;
+        [NonSerialized] bool _playing;
         public void Play() => Play(true);
-        public void Play(bool withChildren) => Each(withChildren, p => { p._playing = true; p._paused = false; });
+        public void Play(bool withChildren) => Each(withChildren, p => p._playing = true);
         void Each(bool withChildren, Action<ParticleSystem> act)
         {
             if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) act(p);

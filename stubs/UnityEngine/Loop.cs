@@ -63,17 +63,14 @@ namespace UnityEngine
 
         static (MethodInfo method, bool hasArg) Find(Type type, string name)
         {
-            lock (_cache)
-            {
-                if (_cache.TryGetValue((type, name), out var found)) return found;
-                for (var t = type; found.method == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    foreach (var m in t.GetMethods(Flags))
-                    {
-                        int n = m.GetParameters().Length;
-                        if (m.Name == name && !m.IsGenericMethod && n <= 1) { found = (m, n == 1); break; }
-                    }
-                return _cache[(type, name)] = found;
-            }
+            if (_cache.TryGetValue((type, name), out var found)) return found;
+            for (var t = type; found.method == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var m in t.GetMethods(Flags))
+                {
+                    int n = m.GetParameters().Length;
+                    if (m.Name == name && !m.IsGenericMethod && n <= 1) { found = (m, n == 1); break; }
+                }
+            return _cache[(type, name)] = found;
         }
 
         internal static void Send(MonoBehaviour mb, string name) => Send(mb, name, null);
@@ -243,7 +240,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = Step;
         public static float timeScale { get => _timeScale; set => _timeScale = Math.Max(0f, value); }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
@@ -251,7 +247,6 @@ namespace UnityEngine
 
         internal static void Advance()
         {
-            unscaledDeltaTime = Step;
             deltaTime = fixedDeltaTime * _timeScale;
             time += deltaTime;
             unscaledTime += Step;
@@ -262,18 +257,11 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly object _lock = new object();
         static bool _want, _held;
 
-        internal static void SetPointer(bool down)
-        {
-            lock (_lock) _want = down;
-        }
+        internal static void SetPointer(bool down) => _want = down;
 
-        internal static void Advance()
-        {
-            lock (_lock) _held = _want;
-        }
+        internal static void Advance() => _held = _want;
 
         public static bool GetMouseButton(int button) => button == 0 && _held;
     }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -11,7 +10,7 @@ namespace UnityEngine
     {
         static int _lastId;
         [NonSerialized] internal bool _destroyed;
-        [NonSerialized] readonly int _id = Interlocked.Increment(ref _lastId);
+        [NonSerialized] readonly int _id = ++_lastId;
         string _name = "";
 
         public virtual string name { get => _name; set => _name = value; }

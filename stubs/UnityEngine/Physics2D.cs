@@ -1,15 +1,10 @@
-// Stands in for the Unity engine's 2D physics: colliders, rigidbodies (state only), raycasts and contact messages.
+// Stands in for the Unity engine's 2D physics: colliders, rigidbodies (markers only), raycasts and trigger messages.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic }
-
     public class Rigidbody2D : Component
     {
-        public RigidbodyType2D bodyType;
-        public bool simulated = true;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
     }
 
     struct Shape2D
@@ -82,23 +77,10 @@ namespace UnityEngine
         public static implicit operator bool(RaycastHit2D hit) => !(hit._collider is null);
     }
 
-    public class Collision2D
-    {
-    }
-
     public static class Physics2D
     {
-        public static bool queriesHitTriggers = true;
-
         internal static readonly List<Collider2D> _all = new List<Collider2D>();
-        static Dictionary<long, Pair> _pairs = new Dictionary<long, Pair>();
-
-        sealed class Pair
-        {
-            public Collider2D a, b;
-            public bool trigger;
-            public long key;
-        }
+        static HashSet<long> _pairs = new HashSet<long>();
 
         static List<Collider2D> Live()
         {
@@ -112,18 +94,17 @@ namespace UnityEngine
             var best = new RaycastHit2D();
             foreach (var c in Live())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
-                if (!RayShape(origin, dir, c.shape, out float t, out Vector2 n) || t > distance) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (!RayShape(origin, dir, c.shape, out float t) || t > distance) continue;
                 if (!(best._collider is null) && t >= best.distance) continue;
                 best = new RaycastHit2D { _collider = c, point = origin + dir * t, distance = t };
             }
             return best;
         }
 
-        static bool RayShape(Vector2 o, Vector2 d, Shape2D s, out float t, out Vector2 n)
+        static bool RayShape(Vector2 o, Vector2 d, Shape2D s, out float t)
         {
             t = 0f;
-            n = -d;
             if (s.Contains(o)) return true;
             if (s.circle)
             {
@@ -131,7 +112,6 @@ namespace UnityEngine
                 float b = Vector2.Dot(m, d), disc = b * b - (m.sqrMagnitude - s.r * s.r);
                 if (b > 0f || disc < 0f) return false;
                 t = -b - Mathf.Sqrt(disc);
-                n = (o + d * t - s.c).normalized;
                 return true;
             }
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
@@ -144,12 +124,7 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (lo - o[i]) / d[i], t2 = (hi - o[i]) / d[i];
-                if (Mathf.Min(t1, t2) > tmin)
-                {
-                    tmin = Mathf.Min(t1, t2);
-                    n = Vector2.zero;
-                    n[i] = d[i] > 0f ? -1f : 1f;
-                }
+                tmin = Mathf.Max(tmin, Mathf.Min(t1, t2));
                 tmax = Mathf.Min(tmax, Mathf.Max(t1, t2));
             }
             if (tmin > tmax || tmin < 0f) return false;
@@ -157,54 +132,45 @@ namespace UnityEngine
             return true;
         }
 
-        // After FixedUpdate: Enter/Stay/Exit messages for overlapping pairs where a side has a Rigidbody2D.
+        // After FixedUpdate: OnTriggerEnter2D for the pairs that begin to overlap, where a side has a Rigidbody2D and a side is a trigger.
         internal static void Step()
         {
             var live = Live();
             var bodies = live.ConvertAll(c => c.attachedRigidbody);
             var shapes = live.ConvertAll(c => c.shape);
-            var now = new Dictionary<long, Pair>();
-            var order = new List<Pair>();
+            var now = new HashSet<long>();
+            var entered = new List<(Collider2D a, Collider2D b)>();
             for (int i = 0; i < live.Count; i++)
             {
                 var ra = bodies[i];
-                if (ra is null || !ra.simulated) continue;
+                if (ra is null) continue;
                 for (int j = 0; j < live.Count; j++)
                 {
                     var rb = bodies[j];
-                    if (j == i || ReferenceEquals(ra, rb) || (!(rb is null) && (j < i || !rb.simulated))) continue;
-                    if (!Shape2D.Overlap(shapes[i], shapes[j])) continue;
                     Collider2D a = live[i], b = live[j];
+                    if (j == i || ReferenceEquals(ra, rb) || (!(rb is null) && j < i) || !(a.isTrigger || b.isTrigger)) continue;
+                    if (!Shape2D.Overlap(shapes[i], shapes[j])) continue;
                     if (a.GetInstanceID() > b.GetInstanceID()) { var x = a; a = b; b = x; }
                     long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
-                    if (now.ContainsKey(key)) continue;
-                    var p = _pairs.TryGetValue(key, out var old) ? old : new Pair { a = a, b = b, trigger = a.isTrigger || b.isTrigger, key = key };
-                    now[key] = p;
-                    order.Add(p);
+                    if (now.Add(key) && !_pairs.Contains(key)) entered.Add((a, b));
                 }
             }
-            foreach (var kv in _pairs) if (!now.ContainsKey(kv.Key)) Dispatch(kv.Value, "Exit");
-            var before = _pairs;
             _pairs = now;
-            foreach (var p in order) Dispatch(p, before.ContainsKey(p.key) ? "Stay" : "Enter");
+            foreach (var (a, b) in entered)
+            {
+                Send(a, b);
+                Send(b, a);
+            }
         }
 
-        static void Dispatch(Pair p, string kind)
-        {
-            Send(p.a, p.b, kind, p.trigger);
-            Send(p.b, p.a, kind, p.trigger);
-        }
-
-        static void Send(Collider2D self, Collider2D other, string kind, bool trigger)
+        static void Send(Collider2D self, Collider2D other)
         {
             if (self._destroyed || self.gameObject is null || !self.gameObject.live) return;
-            object arg = trigger ? other : new Collision2D();
-            string message = (trigger ? "OnTrigger" : "OnCollision") + kind + "2D";
             var go = self.gameObject;
-            foreach (var mb in go.GetComponents<MonoBehaviour>()) Messages.Send(mb, message, arg);
+            foreach (var mb in go.GetComponents<MonoBehaviour>()) Messages.Send(mb, "OnTriggerEnter2D", other);
             var body = self.attachedRigidbody;
             if (!(body is null) && !ReferenceEquals(body.gameObject, go))
-                foreach (var mb in body.gameObject.GetComponents<MonoBehaviour>()) Messages.Send(mb, message, arg);
+                foreach (var mb in body.gameObject.GetComponents<MonoBehaviour>()) Messages.Send(mb, "OnTriggerEnter2D", other);
         }
     }
 }

@@ -1,14 +1,11 @@
 // Stands in for the Unity engine's Transform and RectTransform: the hierarchy and local/world placement.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum Space { Self }
-
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Vector3 _lp;
         [NonSerialized] internal Quaternion _lr = Quaternion.identity;
@@ -27,7 +24,6 @@ namespace UnityEngine
             if (index < 0 || index >= _children.Count) throw new UnityException("Transform child out of bounds");
             return _children[index];
         }
-        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
         public bool IsChildOf(Transform p) { for (var t = this; !(t is null); t = t._parent) if (ReferenceEquals(t, p)) return true; return false; }
 
         public Transform Find(string path)
@@ -101,12 +97,7 @@ namespace UnityEngine
         }
 
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
-        public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
-        public void Rotate(Vector3 euler, Space relativeTo)
-        {
-            var q = Quaternion.Euler(euler);
-            if (relativeTo == Space.Self) _lr = _lr * q; else rotation = q * rotation;
-        }
+        public void Rotate(Vector3 euler) => _lr = _lr * Quaternion.Euler(euler);
 
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x != 0 ? a.x / b.x : 0, b.y != 0 ? a.y / b.y : 0, b.z != 0 ? a.z / b.z : 0);
     }

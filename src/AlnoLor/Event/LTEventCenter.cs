@@ -20,16 +20,6 @@ namespace AlnoLor
             _Add(name, handler);
         }
 
-        public static void UnRegist(string name, Action<object> handler)
-        {
-            _Remove(name, handler);
-        }
-
-        public static void UnRegist(string name, Action handler)
-        {
-            _Remove(name, handler);
-        }
-
         public static void SendNotify(string name)
         {
             SendNotifyObj(name, null);

@@ -16,6 +16,5 @@ namespace AlnoLor.Res
     /// </summary>
     public class LTLocalVersion
     {
-        public string version;
     }
 }

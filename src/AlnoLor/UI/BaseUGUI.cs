@@ -38,19 +38,9 @@ namespace AlnoLor.UI
         private Action<BaseUGUI> _onHideFinished;
         private readonly List<int> _autoTimers = new List<int>();
 
-        public UIData uiData
-        {
-            get { return _uiData; }
-        }
-
         public bool isLoaded
         {
             get { return _uiData.rootObj != null; }
-        }
-
-        public bool isVisible
-        {
-            get { return _state == EShowState.SHOWING || _state == EShowState.SHOWN; }
         }
 
         /// <summary>

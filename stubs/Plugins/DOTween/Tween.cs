@@ -6,7 +6,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad, InBack, OutBack }
+    public enum Ease { Linear, OutQuad, OutBack }
 
     public abstract class Tween
     {
@@ -43,9 +43,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return p;
-                case Ease.InQuad: return p * p;
-                case Ease.InOutQuad: return p < 0.5f ? 2 * p * p : -1 + (4 - 2 * p) * p;
-                case Ease.InBack: return p * p * ((s + 1) * p - s);
                 case Ease.OutBack: p -= 1; return p * p * ((s + 1) * p + s) + 1;
                 default: return p * (2 - p);
             }

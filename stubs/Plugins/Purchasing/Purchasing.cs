@@ -26,8 +26,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreListener
@@ -93,9 +91,6 @@ namespace UnityEngine.Purchasing
             public Store(IStoreListener listener, ProductCollection products) { _listener = listener; this.products = products; }
             public ProductCollection products { get; private set; }
             public T GetExtension<T>() where T : IStoreExtension { return this is T t ? t : default(T); }
-            public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
-            public void ConfirmPendingPurchase(Product product) { }
-
             public void InitiatePurchase(Product product)
             {
                 Debug.Log("[IAP] purchase " + (product != null ? product.definition.id : "?") + " not paid");

@@ -32,11 +32,8 @@ namespace UnityEngine.EventSystems
 
         public static void Up()
         {
-            var go = _pressed;
             _pressed = null;
             HostLoop.SetPointer(false);
-            if (go != null)
-                Send<IPointerUpHandler>(go, (h, e) => h.OnPointerUp(e));
         }
 
         public static bool Click(string path)
@@ -156,12 +153,7 @@ namespace UnityEngine.EventSystems
                 sb.Append(" [text=\"").Append((text.text ?? "").Replace("\r", "").Replace("\n", "\\n")).Append("\"]");
             var image = t.GetComponent<Image>();
             if (image != null && image.enabled)
-            {
-                sb.Append(" [image=").Append(image.sprite != null ? image.sprite.name : "none");
-                if (image.type == Image.Type.Filled && image.fillAmount < 1f)
-                    sb.Append(" fill=").Append(Num(image.fillAmount));
-                sb.Append(']');
-            }
+                sb.Append(" [image=").Append(image.sprite != null ? image.sprite.name : "none").Append(']');
             sb.Append('\n');
             for (int i = 0; i < t.childCount; i++)
             {

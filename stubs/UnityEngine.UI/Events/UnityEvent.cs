@@ -1,7 +1,6 @@
 // Stands in for Unity's UnityEvent family: calls stored in a prefab (persistent), then listeners added in code.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 
@@ -15,7 +14,6 @@ namespace UnityEngine.Events
     {
         public UnityEngine.Object target;
         public string method;
-        public string arg;
     }
 
     [Serializable]
@@ -53,16 +51,6 @@ namespace UnityEngine.Events
                     if (m.Name != call.method)
                         continue;
                     var ps = m.GetParameters();
-                    if (call.arg != null)
-                    {
-                        if (ps.Length != 1)
-                            continue;
-                        var pt = ps[0].ParameterType;
-                        if (pt != typeof(string) && pt != typeof(int) && pt != typeof(float) && pt != typeof(bool))
-                            continue;
-                        args = new[] { Convert.ChangeType(call.arg, pt, CultureInfo.InvariantCulture) };
-                        return m;
-                    }
                     if (ps.Length == 0)
                     {
                         args = null;

@@ -1,5 +1,4 @@
 // Stands in for Unity's UI graphics (Graphic, Text, Image, Shadow): they keep state; the text screen shows it.
-using System;
 
 namespace UnityEngine.UI
 {
@@ -24,17 +23,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Filled }
-
         public Sprite sprite;
-        public Type type;
-        [SerializeField] float m_FillAmount = 1f;
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Math.Max(0f, Math.Min(1f, value)); }
-        }
+        public float fillAmount = 1f;
     }
 
     public class Shadow : MonoBehaviour
