@@ -70,7 +70,8 @@ public class ChestListTests
             Assert.Contains("number [text=\"1\"]", row);
             Assert.DoesNotContain("btn_unlock", row);
             Assert.Matches("m_text_time \\[text=\"02:59:5\\d\"\\][\\s\\S]*btn_watch_ad[\\s\\S]*m_text_open_coin \\[text=\"160\"\\]", row);
-            Assert.Matches("m_text_time \\[text=\"01:5\\d:\\d\\d\"\\]", _Rows(GameRun.Screens(game.Run("wait 3\n" + LIST + "screen", 1))[0])[1]);
+            // 36 s past the hour: the server's Date counts whole seconds, so an exact hour may not have passed
+            Assert.Matches("m_text_time \\[text=\"01:5\\d:\\d\\d\"\\]", _Rows(GameRun.Screens(game.Run("wait 3\n" + LIST + "screen", 1.01))[0])[1]);
         }
     }
 
@@ -98,7 +99,7 @@ public class ChestListTests
             var later = "wait 3\n" + LIST + "screen\nclick " + ROW + "m_obj_open/btn_open\nwait 1\nscreen\n"
                 + "click UI_OpenChest/*btn_open\nwait 3\nclick UI_OpenChest/*btn_collect\nwait 1\n"
                 + UNLOCK + AD + AD + AD + AD + AD + "screen\nclick " + ROW + "m_obj_unlocking/btn_fast_open\nwait 1\nscreen";
-            var s = GameRun.Screens(game.Run(later, 3));
+            var s = GameRun.Screens(game.Run(later, 3.01));
             var row = _Rows(s[0])[1];
             Assert.Matches("m_text_time \\[text=\"00:00:00\"\\][\\s\\S]*btn_open", row);
             Assert.Contains("UI_OpenChest", s[1]);
