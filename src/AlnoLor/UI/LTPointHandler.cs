@@ -3,7 +3,7 @@ using UnityEngine;
 namespace AlnoLor.UI
 {
     /// <summary>
-    /// 按下/抬起事件的接收点
+    /// 可按下的界面节点的标记
     /// </summary>
     public class LTPointHandler : MonoBehaviour
     {
