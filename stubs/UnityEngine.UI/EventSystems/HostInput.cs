@@ -56,9 +56,10 @@ namespace UnityEngine.EventSystems
         {
             int i = path.IndexOf('/');
             string head = i < 0 ? path : path.Substring(0, i), rest = i < 0 ? null : path.Substring(i + 1);
-            foreach (var root in Roots())
+            string name = Step(head, out int n);
+            foreach (var root in n > 0 ? Shown().Where(t => t.name == name).Skip(n - 1).Take(1) : Roots())
             {
-                var found = Search(root, head, rest);
+                var found = n > 0 ? Walk(root, rest) : Search(root, head, rest);
                 if (found != null)
                     return found;
             }
@@ -72,9 +73,9 @@ namespace UnityEngine.EventSystems
                 return null;
             if (t.name == head)
             {
-                var node = rest == null ? t : t.Find(rest);
-                if (node != null && node.gameObject.activeInHierarchy)
-                    return node.gameObject;
+                var node = Walk(t, rest);
+                if (node != null)
+                    return node;
             }
             for (int i = 0; i < t.childCount; i++)
             {
@@ -83,6 +84,59 @@ namespace UnityEngine.EventSystems
                     return found;
             }
             return null;
+        }
+
+        // A step NAME#N takes the N-th visible node of that name, counted from 1 in the screen's order.
+        static string Step(string step, out int n)
+        {
+            int i = step.LastIndexOf('#');
+            if (i < 0 || !int.TryParse(step.Substring(i + 1), out n) || n < 1)
+            {
+                n = 0;
+                return step;
+            }
+            return step.Substring(0, i);
+        }
+
+        static GameObject Walk(Transform t, string rest)
+        {
+            foreach (var step in (rest ?? "").Split('/'))
+            {
+                string name = Step(step, out int n);
+                t = n > 0 ? Children(t).Where(c => c.name == name).ElementAtOrDefault(n - 1) : t.Find(step);
+                if (t == null)
+                    return null;
+            }
+            return t.gameObject.activeInHierarchy ? t.gameObject : null;
+        }
+
+        static IEnumerable<Transform> Children(Transform t)
+        {
+            for (int i = 0; i < t.childCount; i++)
+            {
+                var child = t.GetChild(i);
+                if (child.gameObject.activeInHierarchy && !OwnCanvas(child, true))
+                    yield return child;
+            }
+        }
+
+        // The active nodes in the order the screen prints them.
+        static IEnumerable<Transform> Shown()
+        {
+            return Canvases().SelectMany(c => Tree(c.transform));
+        }
+
+        static IEnumerable<Transform> Tree(Transform t)
+        {
+            return new[] { t }.Concat(Children(t).SelectMany(Tree));
+        }
+
+        static IEnumerable<Canvas> Canvases()
+        {
+            var canvases = new List<Canvas>();
+            foreach (var root in Roots())
+                Collect(root, canvases, false);
+            return canvases.OrderBy(c => c.sortingOrder);
         }
 
         static bool Live(Component c)
@@ -113,11 +167,8 @@ namespace UnityEngine.EventSystems
 
         public static string Screen()
         {
-            var canvases = new List<Canvas>();
-            foreach (var root in Roots())
-                Collect(root, canvases, false);
             var sb = new StringBuilder("=== screen ===\n");
-            foreach (var canvas in canvases.OrderBy(c => c.sortingOrder))
+            foreach (var canvas in Canvases())
                 Print(canvas.transform, 0, sb);
             return sb.Append("=== end ===").ToString();
         }
@@ -155,12 +206,8 @@ namespace UnityEngine.EventSystems
             if (image != null && image.enabled)
                 sb.Append(" [image=").Append(image.sprite != null ? image.sprite.name : "none").Append(']');
             sb.Append('\n');
-            for (int i = 0; i < t.childCount; i++)
-            {
-                var child = t.GetChild(i);
-                if (child.gameObject.activeInHierarchy && !OwnCanvas(child, true))
-                    Print(child, depth + 1, sb);
-            }
+            foreach (var child in Children(t))
+                Print(child, depth + 1, sb);
         }
 
         static string Num(float v)
