@@ -46,6 +46,11 @@ public class FollowCamera : MonoBehaviour
         m_rewardBG.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        _eventContainer.UnRegistAll();
+    }
+
     void _HandleEnableCamera(object o)
     {
         gameObject.SetActive(true);

@@ -26,7 +26,7 @@ class GameCenterHelper: ILTGameService
                     topHighScore = scores[0].value / 10f;
                 }
 
-                float highScore = lb.localUserScore.value / 10f;
+                float highScore = lb.localUserScore == null ? 0 : lb.localUserScore.value / 10f;
                 Debug.Log("读取到自己最高分为:" + highScore);
                 if(onLoadHighScore!=null)
                 {

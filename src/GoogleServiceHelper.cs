@@ -70,8 +70,8 @@ public class GoogleServiceHelper : ILTGameService
         lb.LoadScores((ok) => {
             if (ok)
             {
-                float topScore = lb.localUserScore.value/10f;
-                int myRank = lb.localUserScore.rank;
+                float topScore = lb.localUserScore == null ? 0 : lb.localUserScore.value/10f;
+                int myRank = lb.localUserScore == null ? 0 : lb.localUserScore.rank;
 
                 var scores = lb.scores;
 
@@ -90,7 +90,7 @@ public class GoogleServiceHelper : ILTGameService
                     }
                 }
 
-                float highScore = lb.localUserScore.value / 10f;
+                float highScore = lb.localUserScore == null ? 0 : lb.localUserScore.value / 10f;
                 LTDebug.Log("读取到自己最高分为:" + highScore);
                 if(onLoadHighScore!=null)
                 {

@@ -93,8 +93,10 @@ class RGSDK
         parameters.Add("devNo", _uniqId);
         parameters.Add("gameId", _gameId.ToString());
         parameters.Add("gameName", _gameName);
-        // The response is not read. A failed request yields null and has already been logged.
+        // The response is not read, only closed to release its connection. A failed request yields
+        // null and has already been logged.
         HttpWebResponse response = CreatePostHttpResponse(_hostUrl + "/deviceInfo/", parameters);
+        if (response != null) response.Close();
     }
 
 	void _CallVisitorInfo()
@@ -103,6 +105,7 @@ class RGSDK
         parameters.Add("device", _uniqId);
         parameters.Add("deviceType", _deviceType);
         HttpWebResponse response = CreatePostHttpResponse(_hostUrl + "/visitorInfo/", parameters);
+        if (response != null) response.Close();
     }
 
 	void _CallLoginInfo()
@@ -112,6 +115,7 @@ class RGSDK
         parameters.Add("deviceType", _deviceType);
         parameters.Add("type", "0");
         HttpWebResponse response = CreatePostHttpResponse(_hostUrl + "/loginInfo/", parameters);
+        if (response != null) response.Close();
     }
 
     /// <summary>

@@ -141,6 +141,13 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void AnInputCodeDecodesToTheDirectionItEncodes()
+    {
+        foreach (var dir in new[] { Vector3.right, new Vector3(-1, 0, 1).normalized })
+            Assert.InRange(Vector3.Angle(dir, VectorEx.InputToVec(VectorEx.VecToInput(dir))), 0f, 2f);
+    }
+
+    [Fact]
     public void ConfigTablesLoadFromJsonAndGiveRowsById()
     {
         ConfigManager.instance.AddNeedLoadConfig<DisperseConfig>();

@@ -23,7 +23,7 @@ class GameRun : IDisposable
 
     public string Run(string script, double offsetHours = 0, bool withServer = true)
     {
-        int port = _FreePort();
+        int port = FreePort();
         Process server = withServer ? _StartServer(ref port, offsetHours) : null;
         var url = "http://127.0.0.1:" + port;
         var host = _Start("Host.dll", "", p =>
@@ -75,7 +75,7 @@ class GameRun : IDisposable
         return Process.Start(info);
     }
 
-    static int _FreePort()
+    public static int FreePort()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
@@ -103,7 +103,7 @@ class GameRun : IDisposable
             server.Kill(true);
             if (attempt == 3)
                 throw new Exception("The stand-in server is not listening on port " + port + ": " + (firstLine.Task.IsCompleted ? firstLine.Task.Result ?? "it ended" : "no answer in 30 s"));
-            port = _FreePort();
+            port = FreePort();
         }
     }
 

@@ -2,6 +2,10 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using AlnoLor;
+using AlnoLor.Res;
+using MainGame;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -135,5 +139,62 @@ public class RunTests
             var best = game.Run("wait 3\nscreen");
             Assert.Equal(score, _Value(GameRun.Screens(best)[0], "*text_best"));
         }
+    }
+}
+
+[Collection("Engine")]
+public class GameRuleTests
+{
+    static GameObject _Load(string path)
+    {
+        return UnityEngine.Object.Instantiate(LTABLoader.instance.LoadDataImmediate<GameObject>(path));
+    }
+
+    [Fact]
+    public void ARegrabAfterFreeFlightPutsABeamAtTheNewLinkPoint()
+    {
+        if (GameServiceHelper.instance == null)
+            new GameObject("GameServiceHelper").AddComponent<GameServiceHelper>();
+        GlobalUnit.audioManager = new AudioManager();
+        AlnoLorObjPool.instance.AddObjPool(new AlnoLorObjPollData(LTABLoader.instance.LoadDataImmediate<GameObject>("Assets/data/prefab/items/liehen.prefab"), 1, 1));
+        var world = _Load("Assets/data/prefab/world.prefab");
+        var player = _Load("Assets/data/prefab/player.prefab").GetComponent<PlayerController>();
+        player.linkData.linkPos = new Vector3(7, 5, 0);
+        new PlayerStateLinkIng(player).OnEnter(new PlayerStateLinkPre(player), null);
+        var beam = world.transform.Find("normalObj/item/liehen");
+        UnityEngine.Object.DestroyImmediate(world);
+        UnityEngine.Object.DestroyImmediate(player.gameObject);
+        Assert.NotNull(beam);
+        Assert.Equal(new Vector3(7, 5, 0), beam.position);
+    }
+
+    [Fact]
+    public void ADestroyedCameraNoLongerHandlesEvents()
+    {
+        var camera = _Load("Assets/data/prefab/fcamera.prefab");
+        UnityEngine.Object.DestroyImmediate(camera);
+        LTEventCenter.SendNotify("RESET_CAMERA", new Vector3(1, 2, 3));
+        Assert.Equal(Vector3.zero, camera.transform.localPosition);
+    }
+
+    [Fact]
+    public void ALoopPlayedAfterAMutedOneIsHeardOnceUnmuted()
+    {
+        if (GameServiceHelper.instance == null)
+            new GameObject("GameServiceHelper").AddComponent<GameServiceHelper>();
+        ConfigManager.instance.AddNeedLoadConfig<AutoGen.AudioStencilConfig>();
+        ConfigManager.instance.LoadAll(() => { });
+        var audio = new AudioManager();
+        audio.InitConfig(ConfigManager.instance.GetConfig<AutoGen.AudioStencilConfig>());
+        audio.InitObj();
+        audio.PreloadAudios(7200013);
+        audio.MuteAudio();
+        audio.PlayAudio(7200013);
+        audio.StopAudio(7200013);
+        audio.RestoreAudio();
+        audio.PlayAudio(7200013);
+        var playing = (System.Collections.Generic.Dictionary<string, AudioSource>)typeof(AudioManager)
+            .GetField("_cacheContinueMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(audio);
+        Assert.Equal(1f, playing["bg_game.wav"].volume);
     }
 }

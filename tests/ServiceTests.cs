@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.Net;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Text.RegularExpressions;
 using AlnoLor;
 using MainGame;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.SocialPlatforms;
 using Xunit;
 
 /// <summary>
@@ -68,6 +72,62 @@ public class ServiceTests
             Assert.Single(Regex.Matches(log, "report /visitorInfo/"));
             Assert.Matches("\\[Umeng\\] start[\\s\\S]*event Day_1_check_in[\\s\\S]*event Start[\\s\\S]*event Tour_time", output);
         }
+    }
+
+    [Fact]
+    public void TheLaunchReportsReleaseTheirConnections()
+    {
+        var listener = new HttpListener();
+        var port = GameRun.FreePort();
+        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        listener.Start();
+        var clientPorts = new HashSet<int>();
+        Task.Run(() =>
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                var context = listener.GetContext();
+                clientPorts.Add(context.Request.RemoteEndPoint.Port);
+                context.Response.Close(new byte[] { 1, 2 }, false);
+            }
+        });
+        Environment.SetEnvironmentVariable("RGSDK_HOST_URL", "http://127.0.0.1:" + port);
+        var sdk = new RGSDK("game", 1, "test");
+        Environment.SetEnvironmentVariable("RGSDK_HOST_URL", null);
+        typeof(RGSDK).GetMethod("_MainFunc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sdk, null);
+        listener.Stop();
+        Assert.Single(clientPorts);
+    }
+
+    class NoScoreYet : ISocialPlatform, ILeaderboard, IScore
+    {
+        public ILocalUser localUser { get { return null; } }
+        public void ReportScore(long score, string board, Action<bool> callback) { }
+        public ILeaderboard CreateLeaderboard() { return this; }
+        public void ShowLeaderboardUI() { }
+        public string id { get; set; }
+        public IScore localUserScore { get { return null; } }
+        public IScore[] scores { get { return new IScore[] { this }; } }
+        public void LoadScores(Action<bool> callback) { callback(true); }
+        public long value { get { return 120; } }
+        public int rank { get { return 1; } }
+    }
+
+    [Fact]
+    public void AGameCenterBoardWithoutTheirScoreStillGivesTheTopScore()
+    {
+        var active = Social.Active;
+        Social.Active = new NoScoreYet();
+        float[] loaded = null;
+        try
+        {
+            new GameCenterHelper().LoadSelfHighScore((self, top) => loaded = new[] { self, top });
+        }
+        finally
+        {
+            Social.Active = active;
+        }
+        Assert.Equal(new[] { 0f, 12f }, loaded);
     }
 
 }

@@ -97,6 +97,21 @@ public class ShopTests
     }
 
     [Fact]
+    public void ASavedSkinNoLongerListedFallsBackToTheFirstAndKeepsTheUnlocks()
+    {
+        using (var game = new GameRun())
+        {
+            var saved = new ShopSaveData { selectRoldID = 199 };
+            saved.saveData[101] = saved.saveData[102] = (int)EShopItemSaveState.USED;
+            _Prefs(game, ShopSaveData.STORE_KEY, saved);
+            game.Run("wait 3");
+            var s = GameRun.Screens(game.Run(START + SHOP + "screen"));
+            Assert.Contains("SELECTED", _Item(s[0], "player_01"));
+            Assert.DoesNotContain("LOCKED", _Item(s[0], "player_02"));
+        }
+    }
+
+    [Fact]
     public void ACoinSkinIsBoughtOnlyWithEnoughCoins()
     {
         using (var game = new GameRun())

@@ -65,7 +65,7 @@ namespace AlnoLor
             if (input.sqrMagnitude > 0f)
             {
                 Vector3 inputNormal = input.normalized;
-                float angle = SignedAngle(Vector3.right, inputNormal, Vector3.up);
+                float angle = SignedAngle(Vector3.forward, inputNormal, Vector3.up);
                 angle = angle < 0 ? 360f + angle : angle;
                 int result = 0;
                 if (angle <= HALF_MIN_ANGLE || angle > (360 - HALF_MIN_ANGLE))

@@ -166,11 +166,8 @@ namespace MainGame
                         _cacheContinueMap[audioName].clip = clip;
                         _cacheContinueMap[audioName].loop = true;
                         // A loop started while muted still plays at volume zero, so RestoreAudio
-                        // makes it heard without restarting it.
-                        if(_forceMute)
-                        {
-                            _cacheContinueMap[audioName].volume = 0.0f;
-                        }
+                        // makes it heard without restarting it; otherwise the reused source is at full.
+                        _cacheContinueMap[audioName].volume = _forceMute ? 0.0f : 1.0f;
                         _cacheContinueMap[audioName].Play();
                     }
                 }

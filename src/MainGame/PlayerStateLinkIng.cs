@@ -18,7 +18,7 @@ namespace MainGame
             _speed = 8;
             owner.lastLinkX = (int)owner.linkData.linkPos.x;
             //从自由态转换到线性态要生成一个线性阶段的横梁
-            if (exitState.id == (int)EPlayerState.FREE)
+            if (exitState.id == (int)EPlayerState.LINK_PRE)
             {
                 WorldController.instance.GenLieHeng(owner.linkData.linkPos);
             }

@@ -260,7 +260,7 @@ namespace MainGame
             }
             if (!isFoundSelectItem)
             {
-                _saveData = _GenNewSaveData();
+                _saveData.selectRoldID = _playerList[0].id;
                 foreach (var playerItem in _playerList)
                 {
                     var isSelct = _saveData.IsPlayerSelected(playerItem.id);
