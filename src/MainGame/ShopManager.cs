@@ -320,7 +320,7 @@ namespace MainGame
 
         public void UnlockPlayer(ShopItem item, bool isNew = true)
         {
-            _saveData.SetPlayerState(item.id, EShopItemSaveState.NEW);
+            _saveData.SetPlayerState(item.id, isNew ? EShopItemSaveState.NEW : EShopItemSaveState.USED);
             item.unlockState = isNew ? EShopItemSaveState.NEW : EShopItemSaveState.USED;
         }
 

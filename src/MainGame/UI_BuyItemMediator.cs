@@ -49,7 +49,7 @@ namespace MainGame
             AlnoLor.LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
             _CloseAllUI();
 
-            MainGame.GlobalUnit.analytics.LogEvent("buy_role ", _cacheItem.name);
+            MainGame.GlobalUnit.analytics.LogEvent("buy_role", _cacheItem.name);
         }
 
         private void _OnClickBack()

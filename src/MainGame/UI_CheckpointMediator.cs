@@ -9,6 +9,7 @@ namespace MainGame
     /// </summary>
     public class UI_CheckpointMediator : UIMediator
     {
+        private int _closeTimerID;
         public UI_CheckpointMediator()
         {
     
@@ -28,7 +29,8 @@ namespace MainGame
             _GetUI<UI_Checkpoint>().cacheIndex = (int)o;
             base._OnOpenUI(o);
 
-            AlnoLor.LTTimeManager.instance.AddTimer(4, () =>
+            AlnoLor.LTTimeManager.instance.RemoveTimer(_closeTimerID);
+            _closeTimerID = AlnoLor.LTTimeManager.instance.AddTimer(4, () =>
             {
                 _CloseAllUI();
             }, 1);

@@ -161,7 +161,7 @@ namespace MainGame
         private void _SkipRewardAds()
         {
             AlnoLor.LTEventCenter.SendNotify("OPEN_TOAST_UI", "You can't get a reward for skipping video");
-            _GetUI<UI_Dead>().btn_ad.GetComponent<UnityEngine.UI.Image>().fillAmount = 1;
+            _GetUI<UI_Dead>().progress_ad.value = 1;
         }
 
         private void _RewardReplay()

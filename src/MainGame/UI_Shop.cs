@@ -111,8 +111,8 @@ namespace MainGame
 
         protected override void _OnPreShow()                                        //regsiter default type as player item tab
         {
-            _isChestViewed = false;
             UpdateShopItems(EShopItemType.PLAYER);
+            _isChestViewed = false;
             base._OnPreShow();
             _AutoAddTimer(0.1f, _PerSecondUpdate);
             _PerSecondUpdate();
