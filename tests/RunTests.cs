@@ -145,6 +145,13 @@ public class RunTests
 [Collection("Engine")]
 public class GameRuleTests
 {
+    /// <summary>GameManager, which the sounds and states ask, reads the service helper that the host creates.</summary>
+    public GameRuleTests()
+    {
+        if (GameServiceHelper.instance == null)
+            new GameObject("GameServiceHelper").AddComponent<GameServiceHelper>();
+    }
+
     static GameObject _Load(string path)
     {
         return UnityEngine.Object.Instantiate(LTABLoader.instance.LoadDataImmediate<GameObject>(path));
@@ -153,8 +160,6 @@ public class GameRuleTests
     [Fact]
     public void ARegrabAfterFreeFlightPutsABeamAtTheNewLinkPoint()
     {
-        if (GameServiceHelper.instance == null)
-            new GameObject("GameServiceHelper").AddComponent<GameServiceHelper>();
         GlobalUnit.audioManager = new AudioManager();
         AlnoLorObjPool.instance.AddObjPool(new AlnoLorObjPollData(LTABLoader.instance.LoadDataImmediate<GameObject>("Assets/data/prefab/items/liehen.prefab"), 1, 1));
         var world = _Load("Assets/data/prefab/world.prefab");
@@ -180,8 +185,6 @@ public class GameRuleTests
     [Fact]
     public void ALoopPlayedAfterAMutedOneIsHeardOnceUnmuted()
     {
-        if (GameServiceHelper.instance == null)
-            new GameObject("GameServiceHelper").AddComponent<GameServiceHelper>();
         ConfigManager.instance.AddNeedLoadConfig<AutoGen.AudioStencilConfig>();
         ConfigManager.instance.LoadAll(() => { });
         var audio = new AudioManager();

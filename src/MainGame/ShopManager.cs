@@ -320,8 +320,8 @@ namespace MainGame
 
         public void UnlockPlayer(ShopItem item, bool isNew = true)
         {
-            _saveData.SetPlayerState(item.id, isNew ? EShopItemSaveState.NEW : EShopItemSaveState.USED);
             item.unlockState = isNew ? EShopItemSaveState.NEW : EShopItemSaveState.USED;
+            _saveData.SetPlayerState(item.id, item.unlockState);
         }
 
         public void UpdateProgress(ShopItem item)
