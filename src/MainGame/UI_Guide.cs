@@ -12,7 +12,9 @@ namespace MainGame
         public const string CLOSE_ID = "CLOSE_UI_Guide";
         public Button btn_ok;
 
-        public Action onClick_btn_ok;        public UI_Guide() {
+        public Action onClick_btn_ok;
+
+        public UI_Guide() {
             _uiData.uiName = "UI_Guide";
             _uiData.pkgName = "Assets/data/ui/ui_guide.prefab";
             _uiData.sortOrder = 10;

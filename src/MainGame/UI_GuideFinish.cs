@@ -15,7 +15,9 @@ namespace MainGame
         public Button btn_again;
 
         public Action onClick_btn_ok;
-        public Action onClick_btn_again;        public UI_GuideFinish() {
+        public Action onClick_btn_again;
+
+        public UI_GuideFinish() {
             _uiData.uiName = "UI_GuideFinish";
             _uiData.pkgName = "Assets/data/ui/ui_guideFinish.prefab";
         }

@@ -10,7 +10,9 @@ namespace MainGame
         public const string CLOSE_ID = "CLOSE_UI_GuidePlay";
         public LTPointHandler img_bg;
         public Image img_press;
-        public Image img_release;        public UI_GuidePlay() {
+        public Image img_release;
+
+        public UI_GuidePlay() {
             _uiData.uiName = "UI_GuidePlay";
             _uiData.pkgName = "Assets/data/ui/ui_guidePlay.prefab";
         }

@@ -195,8 +195,11 @@ namespace MainGame
         protected override void _OnShowed()
         {
             base._OnShowed();
-            text_hint.gameObject.SetActive(true);            _AutoAddTimer(1f, _UpdateHint, -1);
-        }        private void _UpdateHint()
+            text_hint.gameObject.SetActive(true);
+            _AutoAddTimer(1f, _UpdateHint, -1);
+        }
+
+        private void _UpdateHint()
         {
             text_hint.gameObject.SetActive(!text_hint.gameObject.activeSelf);
         }
