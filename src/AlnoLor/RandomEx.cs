@@ -21,8 +21,8 @@ namespace AlnoLor
         // Static Methods
         public static void InitState(int seed)
         {
-            int num = (seed == -2147483648) ? 2147483647 : Math.Abs(seed);
-            int num2 = 161803398 - num;
+            int num = (seed == int.MinValue) ? MBIG : Math.Abs(seed);
+            int num2 = MSEED - num;
             _seedArray[55] = num2;
             int num3 = 1;
             for (int i = 1; i < 55; i++)
@@ -32,7 +32,7 @@ namespace AlnoLor
                 num3 = num2 - num3;
                 if (num3 < 0)
                 {
-                    num3 += 2147483647;
+                    num3 += MBIG;
                 }
                 num2 = _seedArray[index];
             }
@@ -43,7 +43,7 @@ namespace AlnoLor
                     _seedArray[k] -= _seedArray[1 + ((k + 30) % 55)];
                     if (_seedArray[k] < 0)
                     {
-                        _seedArray[k] += 2147483647;
+                        _seedArray[k] += MBIG;
                     }
                 }
             }
@@ -102,7 +102,7 @@ namespace AlnoLor
 
 
 
-            if (num <= 2147483647L)
+            if (num <= MBIG)
             {
                 //Sample() 是区间为0 ~ 1的double型 值
                 return (int)(Sample() * num) + minValue;

@@ -74,7 +74,7 @@ namespace AlnoLor
                 }
                 else
                 {
-                    result = (int)((angle - HALF_MIN_ANGLE) / 2f) + 1;
+                    result = (int)((angle - HALF_MIN_ANGLE) / MIN_INPUT_ANGLE) + 1;
                 }
                 return result + 10;
             }

@@ -26,7 +26,7 @@ namespace MainGame
 		/// <summary>
 		/// 砸中非中间
 		/// </summary>
-		public const int BREAK_NON_SCENTER = 7200002;
+		public const int BREAK_NON_CENTER = 7200002;
 		/// <summary>
 		/// 吃金币3
 		/// </summary>
@@ -62,7 +62,7 @@ namespace MainGame
 		/// <summary>
 		/// 把两个骑兽合为一个
 		/// </summary>
-		public const int MERGY_RIDE = 7200017;
+		public const int MERGE_RIDE = 7200017;
 		/// <summary>
 		/// 打开宝箱
 		/// </summary>
@@ -76,7 +76,7 @@ namespace MainGame
 		/// <summary>
 		/// 新的纪录
 		/// </summary>
-		public const int NEW_SOCRE = 7200021;
+		public const int NEW_SCORE = 7200021;
 
 
 

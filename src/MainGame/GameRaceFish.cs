@@ -94,13 +94,13 @@ namespace MainGame
             {
                 _targetPoint.y = (upPoint + downPoint) / 2f;
             }
-            else if (_targetPoint.y > upPoint - 3f)
+            else if (_targetPoint.y > upPoint - Y_CHECK_DISTANCE)
             {
-                _targetPoint.y = upPoint - 3f;
+                _targetPoint.y = upPoint - Y_CHECK_DISTANCE;
             }
-            else if (_targetPoint.y < downPoint + 3f)
+            else if (_targetPoint.y < downPoint + Y_CHECK_DISTANCE)
             {
-                _targetPoint.y = downPoint + 3f;
+                _targetPoint.y = downPoint + Y_CHECK_DISTANCE;
             }
         }
 

@@ -160,7 +160,7 @@ namespace MainGame
 
         public void OnClickUnlock()
         {
-            GlobalUnit.audioManager.PlayOneShot(7200000);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             if (_cacheItem == null)
             {
                 LTEventCenter.SendNotify("OPEN_TOAST_UI", "There is not enough treasure chest");
@@ -188,7 +188,7 @@ namespace MainGame
 
         public void OnClickWatchAd()
         {
-            GlobalUnit.audioManager.PlayOneShot(7200000);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             if (!ADManager.instance.isRwardAdsLoaded)
             {
                 LTEventCenter.SendNotify("OPEN_TOAST_UI", "No Ads Avalaible");
@@ -220,7 +220,7 @@ namespace MainGame
 
         public void OnClickFastOpen()
         {
-            GlobalUnit.audioManager.PlayOneShot(7200000);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             int requireCoin = (int)_cacheItem.chestData.remainCoin;
             if (requireCoin > GameManager.instance.coinCount)
             {

@@ -14,7 +14,7 @@ namespace MainGame
         /// <summary>
         /// 点击音效
         /// </summary>
-        private const int CLICK_AUDIO_ID = 7200000;
+        private const int CLICK_AUDIO_ID = AudioIDs.BUTTON;
         /// <summary>
         /// 金币解锁
         /// </summary>

@@ -35,7 +35,7 @@ namespace MainGame
         protected override void _OnShowed()
         {
             base._OnShowed();
-            GlobalUnit.audioManager.PlayOneShot(7200039);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.CHECK_POINT);
 
             img_jingyu.gameObject.SetActive(false);
             img_chengchuan.gameObject.SetActive(false);

@@ -209,7 +209,7 @@ namespace MainGame
             bool isNewBest = GameManager.instance.score >= GameManager.instance.selfTopScore;
             img_new_score.gameObject.SetActive(isNewBest);
             if (isNewBest)
-                GlobalUnit.audioManager.PlayOneShot(7200021);
+                GlobalUnit.audioManager.PlayOneShot(AudioIDs.NEW_SCORE);
             text_score_t.text = GameManager.instance.scoreStr;
 
             int scoreCoin = Mathf.FloorToInt(GameManager.instance.score);

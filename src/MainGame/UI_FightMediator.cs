@@ -24,8 +24,8 @@ namespace MainGame
         {
             base._OnAllUIShowed();
             _GetUI<UI_Coin>().img_token.gameObject.SetActive(true);
-            GlobalUnit.audioManager.StopAudio(7200014);
-            GlobalUnit.audioManager.PlayAudio(7200013);
+            GlobalUnit.audioManager.StopAudio(AudioIDs.DEAD_BG);
+            GlobalUnit.audioManager.PlayAudio(AudioIDs.GAME_BG);
         }
 
 
@@ -35,7 +35,7 @@ namespace MainGame
             {
                 return;
             }
-            GlobalUnit.audioManager.StopAudio(7200013);
+            GlobalUnit.audioManager.StopAudio(AudioIDs.GAME_BG);
             _CloseAllUI();
             LTEventCenter.SendNotify("CLOSE_UI_Checkpoint");
             LTEventCenter.SendNotify("OPEN_UI_Dead", 0);

@@ -78,7 +78,7 @@ namespace MainGame
 					LTEventCenter.SendNotify("OPEN_UI_Guide");
 				}
 
-				GlobalUnit.audioManager.PlayAudio(7200014);
+				GlobalUnit.audioManager.PlayAudio(AudioIDs.DEAD_BG);
 
 			});
 		}
@@ -156,13 +156,13 @@ namespace MainGame
 
 		void _OnClickRestore()
 		{
-			GlobalUnit.audioManager.PlayOneShot(7200000);
+			GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
 			GameServiceHelper.instance.RestorePurchase();
 		}
 
 		void _OnClickSet()
 		{
-			GlobalUnit.audioManager.PlayOneShot(7200000);
+			GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
 			_UpdateFacebookRedNode();
 			_GetUI<UI_Idle>().set_panel.SetActive(!_GetUI<UI_Idle>().set_panel.activeSelf);
 		}
@@ -181,21 +181,21 @@ namespace MainGame
 		void _OnClickMusicOff()
 		{
 			GameManager.instance.isMusicOn = false;
-			GlobalUnit.audioManager.StopAudio(7200014);
+			GlobalUnit.audioManager.StopAudio(AudioIDs.DEAD_BG);
 			_GetUI<UI_Idle>().UpdateMusicBtn();
 		}
 
 		void _OnClickMusicOn()
 		{
 			GameManager.instance.isMusicOn = true;
-			GlobalUnit.audioManager.PlayAudio(7200014);
+			GlobalUnit.audioManager.PlayAudio(AudioIDs.DEAD_BG);
 			_GetUI<UI_Idle>().UpdateMusicBtn();
-			GlobalUnit.audioManager.PlayOneShot(7200000);
+			GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
 		}
 
 		void _OnClickRank()
 		{
-			GlobalUnit.audioManager.PlayOneShot(7200000);
+			GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
 			if (!GameServiceHelper.instance.ShowLeaderBoard())
 			{
 				LTEventCenter.SendNotify("OPEN_TOAST_UI", "unconnect game service");
@@ -204,14 +204,14 @@ namespace MainGame
 
 		void _OnClickShop()
 		{
-			GlobalUnit.audioManager.PlayOneShot(7200000);
+			GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
 			_CloseAllUI();
 			LTEventCenter.SendNotify("OPEN_SHOP_UI", 1);
 		}
 
 		void _OnClickNoADs()
 		{
-			GlobalUnit.audioManager.PlayOneShot(7200000);
+			GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
 			if (ADManager.instance.isRemovedAds)
 			{
 				LTEventCenter.SendNotify("OPEN_TOAST_UI", "不能重复购买去广告");

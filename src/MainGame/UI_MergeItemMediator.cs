@@ -37,7 +37,7 @@ namespace MainGame
             {
                 return;
             }
-            GlobalUnit.audioManager.PlayOneShot(7200017);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.MERGE_RIDE);
             RideManager.instance.MergeRide(_cacheItem.rideData);
             LTEventCenter.SendNotifyObj("OPEN_UI_MergeRide", _cacheItem.rideData);
             LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
@@ -46,7 +46,7 @@ namespace MainGame
 
         void _OnClickOk()
         {
-            GlobalUnit.audioManager.PlayOneShot(7200000);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _CloseAllUI();
         }
     }

@@ -36,7 +36,7 @@ namespace MainGame
 
         void _OnClickCollect()
         {
-            GlobalUnit.audioManager.PlayOneShot(7200000);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _GetUI<UI_OpenChest>().CollectChest(() =>
             {
                 _CloseAllUI();
@@ -64,7 +64,7 @@ namespace MainGame
                 }
             }
             _GetUI<UI_OpenChest>().OpenChest(reward);
-            GlobalUnit.audioManager.PlayOneShot(7200016);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.OPEN_CHEST);
             LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
         }
     }

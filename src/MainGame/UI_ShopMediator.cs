@@ -56,19 +56,19 @@ namespace MainGame
 
         void _OnClickCharactorTab()
         {
-            GlobalUnit.audioManager.PlayOneShot(7200000);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _GetUI<UI_Shop>().UpdateShopItems(EShopItemType.PLAYER);
         }
 
         void _OnClickRideTab()
         {
-            GlobalUnit.audioManager.PlayOneShot(7200000);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _GetUI<UI_Shop>().UpdateShopItems(EShopItemType.RIDE);
         }
 
         void _OnClickChestTab()
         {
-            GlobalUnit.audioManager.PlayOneShot(7200000);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             _GetUI<UI_Shop>().UpdateShopItems(EShopItemType.CHEST);
         }
 
@@ -81,7 +81,7 @@ namespace MainGame
 
         void _OnClickBack()
         {
-            GlobalUnit.audioManager.PlayOneShot(7200000);
+            GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             if (_cacheIndex == 1)
             {
                 LTEventCenter.SendNotify("CLOSE_SHOP_UI");

@@ -100,9 +100,8 @@ namespace MainGame
                 l_mutiLoader.AddLoadData(string.Format(YU_PATH, i));
             }
 
-            // Sticks 01 to 05 of each kind are queued here, and the coroutine pools the same five
-            // by a literal count of 5.
-            for (int i = 0; i < UP_COUNT; i++)
+            // Sticks 01 to 05 of each kind are queued here, and the coroutine pools the same five.
+            for (int i = 0; i < DOWN_COUNT; i++)
             {
                 l_mutiLoader.AddLoadData(string.Format(DOWN_STICK_PATH, i+1));
             }
@@ -135,14 +134,16 @@ namespace MainGame
             GlobalUnit.audioManager.InitConfig(ConfigManager.instance.GetConfig<AutoGen.AudioStencilConfig>());
             GlobalUnit.audioManager.InitObj();
             yield return null;
-            GlobalUnit.audioManager.PreloadAudios(7200000, 7200001, 7200004, 7200011,7200010, 7200009, 7200019,
-                7200018, 7200015, 7200017, 7200020, 7200012, 7200021, 7200014, 7200013, 7200016, 7200039);
+            GlobalUnit.audioManager.PreloadAudios(AudioIDs.BUTTON, AudioIDs.BUY_COIN, AudioIDs.GOT_COIN, AudioIDs.EAT_COIN_1,
+                AudioIDs.EAT_COIN_2, AudioIDs.EAT_COIN_3, AudioIDs.EAT_ENERGY, AudioIDs.EAT_FISH, AudioIDs.RIDE_JUMP,
+                AudioIDs.MERGE_RIDE, AudioIDs.RIDE_SHOW, AudioIDs.GAME_OVER, AudioIDs.NEW_SCORE, AudioIDs.DEAD_BG,
+                AudioIDs.GAME_BG, AudioIDs.OPEN_CHEST, AudioIDs.CHECK_POINT);
 
             yield return null;
             // The world is instantiated now but initialised only near the end, once its player
             // reference is set.
             WorldController l_world = l.GetInstance(WORLD_PATH).GetComponent<WorldController>();
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < DOWN_COUNT; i++)
             {
                 var cacheName = string.Format(DOWN_STICK_PATH, i+1);
                 var cacheDownStick = l.GetObj(cacheName) as GameObject;
@@ -153,7 +154,7 @@ namespace MainGame
                 yield return null;
             }
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < UP_COUNT; i++)
             {
                 var cacheUpSitck = l.GetObj(string.Format(UP_STICK_PATH, i + 1)) as GameObject;
                 LTMatShareHelper.instance.CacheAndReplaceMat(cacheUpSitck);
