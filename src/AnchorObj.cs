@@ -3,7 +3,7 @@ using AlnoLor;
 
 public class AnchorObj : MonoBehaviour
 {
-    public void SetPostion(Vector3 fromPos, Vector3 pos)
+    public void SetPosition(Vector3 fromPos, Vector3 pos)
     {
         if (pos == transform.position)
         {

@@ -14,7 +14,7 @@ abstract class BasePlayerState : BaseState
 
     public virtual EPlayerState GetNextState()
     {
-        if (owner.isConlision)
+        if (owner.isCollision)
         {
             return EPlayerState.HIT;
         }

@@ -11,7 +11,7 @@ public class FollowCamera : MonoBehaviour
     public GameObject m_rewardBG;
 
     public Vector3 m_offset;
-    Vector3 _volice;
+    Vector3 _velocity;
     LTEventContainer _eventContainer;
 
     bool _isFollowing = false;
@@ -111,7 +111,7 @@ public class FollowCamera : MonoBehaviour
 
     void _HandleStart(object o)
     {
-        _volice = Vector3.zero;
+        _velocity = Vector3.zero;
         _isFollowing = true;
         _isOnlyX = false;
     }
@@ -136,7 +136,7 @@ public class FollowCamera : MonoBehaviour
         {
             return;
         }
-        var targetPos = Vector3.SmoothDamp(transform.position, m_target.transform.position + m_offset, ref _volice, 0.3f);
+        var targetPos = Vector3.SmoothDamp(transform.position, m_target.transform.position + m_offset, ref _velocity, 0.3f);
         if (_isOnlyX)
         {
             targetPos.y = transform.position.y;

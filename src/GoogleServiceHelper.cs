@@ -7,7 +7,7 @@ using UnityEngine.SocialPlatforms;
 
 public class GoogleServiceHelper : ILTGameService
 {
-    string leardBoardID = "YOUR_LEADERBOARD_ID";
+    string leaderBoardID = "YOUR_LEADERBOARD_ID";
     bool _isLogin = false;
 
     public GoogleServiceHelper()
@@ -31,7 +31,7 @@ public class GoogleServiceHelper : ILTGameService
         LTAndroidPlatform ltplatform = GameServiceHelper.instance.platformUtils as LTAndroidPlatform;
         if(ltplatform != null)
         {
-            if (!ltplatform.IsGoogleServiceAvailble())
+            if (!ltplatform.IsGoogleServiceAvailable())
             {
                 Debug.LogError("无Google框架,取消初始化");
                 return;
@@ -65,7 +65,7 @@ public class GoogleServiceHelper : ILTGameService
     {
         ILeaderboard lb = PlayGamesPlatform.Instance.CreateLeaderboard();
 
-        lb.id = leardBoardID;
+        lb.id = leaderBoardID;
 
         lb.LoadScores((ok) => {
             if (ok)
@@ -108,7 +108,7 @@ public class GoogleServiceHelper : ILTGameService
     {
         if (_isLogin)
         {
-            PlayGamesPlatform.Instance.ShowLeaderboardUI(leardBoardID);
+            PlayGamesPlatform.Instance.ShowLeaderboardUI(leaderBoardID);
             return true;
         }
         else
@@ -123,7 +123,7 @@ public class GoogleServiceHelper : ILTGameService
     {
         if (_isLogin)
         {
-            Social.ReportScore(score, leardBoardID, (success) => {
+            Social.ReportScore(score, leaderBoardID, (success) => {
                 LTDebug.Log("提交分数" + (success ? "成功" : "失败"));
             });
 

@@ -32,7 +32,7 @@ public class PlayerController : MonoBehaviour
     LayerMask _downLayer;
 
     [HideInInspector]
-    public bool isConlision;
+    public bool isCollision;
     [HideInInspector]
     public bool isIdle;
     [HideInInspector]
@@ -93,7 +93,7 @@ public class PlayerController : MonoBehaviour
 
     public void Reset()
     {
-        isConlision = false;
+        isCollision = false;
         isLinked = false;
         isLeft = false;
         velocity = Vector3.zero;
@@ -187,7 +187,7 @@ public class PlayerController : MonoBehaviour
         if (((_upLayer | _downLayer) & (1 << otherObj.layer)) != 0)
         {
             if (!isIdle)
-                isConlision = true;
+                isCollision = true;
             return;
         }
         if (GameManager.instance.eState != EGameState.GAME)

@@ -205,12 +205,12 @@ class RGSDK
                 i++;
             }
             buffer.Append("}");
-            string s_buff = buffer.ToString();
+            string json = buffer.ToString();
             // The body is not the JSON itself but its Base64 text, sent as UTF-8 bytes, and
             // ContentLength counts those Base64 bytes.
-            byte[] byteRT = Encoding.UTF8.GetBytes(s_buff);
-            string tempstr = Convert.ToBase64String(byteRT);
-            byte[] data = Encoding.UTF8.GetBytes(tempstr);
+            byte[] jsonBytes = Encoding.UTF8.GetBytes(json);
+            string base64 = Convert.ToBase64String(jsonBytes);
+            byte[] data = Encoding.UTF8.GetBytes(base64);
             request.ContentLength = data.Length;
             try
             {

@@ -53,10 +53,10 @@ public class AdTests
         Assert.Equal((0, 0), (rewards, closed));
 
         ads.LoadOtherAds();
-        Assert.True(ads.isRwardAdsLoaded && ads.isInterstitialAdsLoaded);
+        Assert.True(ads.isRewardAdsLoaded && ads.isInterstitialAdsLoaded);
         ads.ShowRewardAds(() => rewards++, null);
         Assert.Equal(1, rewards);
-        Assert.True(ads.isRwardAdsLoaded);
+        Assert.True(ads.isRewardAdsLoaded);
         ads.ShowRewardAds(() => rewards++, null);
         Assert.Equal(2, rewards);
 

@@ -21,20 +21,20 @@ namespace AlnoLor
         // Static Methods
         public static void InitState(int seed)
         {
-            int num = (seed == int.MinValue) ? MBIG : Math.Abs(seed);
-            int num2 = MSEED - num;
-            _seedArray[55] = num2;
-            int num3 = 1;
+            int absSeed = (seed == int.MinValue) ? MBIG : Math.Abs(seed);
+            int previous = MSEED - absSeed;
+            _seedArray[55] = previous;
+            int current = 1;
             for (int i = 1; i < 55; i++)
             {
                 int index = (21 * i) % 55;
-                _seedArray[index] = num3;
-                num3 = num2 - num3;
-                if (num3 < 0)
+                _seedArray[index] = current;
+                current = previous - current;
+                if (current < 0)
                 {
-                    num3 += MBIG;
+                    current += MBIG;
                 }
-                num2 = _seedArray[index];
+                previous = _seedArray[index];
             }
             for (int j = 1; j < 5; j++)
             {
@@ -98,37 +98,36 @@ namespace AlnoLor
                 Debug.LogError(string.Format("minvalue:{0} > maxvalue:{1}", minValue, maxValue));
             }
 
-            long num =  (long)maxValue - minValue;
+            long range =  (long)maxValue - minValue;
 
 
 
-            if (num <= MBIG)
+            if (range <= MBIG)
             {
                 //Sample() 是区间为0 ~ 1的double型 值
-                return (int)(Sample() * num) + minValue;
+                return (int)(Sample() * range) + minValue;
             }
 
             
 
 
 
-            return (int)((long)(GetSampleForLargeRange() * (num)) + minValue);
+            return (int)((long)(GetSampleForLargeRange() * range) + minValue);
             
 
         }
 
         private static double GetSampleForLargeRange()
         {
-            int num = InternalSample();
-            bool flag = InternalSample() % 2 == 0;
-            if (flag)
+            int result = InternalSample();
+            if (InternalSample() % 2 == 0)
             {
-                num = -num;
+                result = -result;
             }
-            double num2 = (double)num;
-            num2 += 2147483646.0;
-            num2 /= 4294967293.0;
-            return num2;
+            double sample = result;
+            sample += 2147483646.0;
+            sample /= 4294967293.0;
+            return sample;
         }
     }
 

@@ -10,7 +10,7 @@ namespace AlnoLor
             return DateTime.Now.Ticks;
         }
 
-        public static long GetNowMillions()
+        public static long GetNowMillis()
         {
             return DateTime.Now.Ticks / 10000;
         }

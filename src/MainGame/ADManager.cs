@@ -44,7 +44,7 @@ namespace MainGame
             get { return _interstitial != null && _interstitial.IsLoaded(); }
         }
 
-        public bool isRwardAdsLoaded
+        public bool isRewardAdsLoaded
         {
             get { return _rewardAd != null && _rewardAd.IsLoaded(); }
         }
@@ -106,7 +106,7 @@ namespace MainGame
 
         public void ShowRewardAds(Action onReward, Action onSkip)
         {
-            if (!isRwardAdsLoaded)
+            if (!isRewardAdsLoaded)
                 return;
             _onReward = onReward;
             _onSkip = onSkip;

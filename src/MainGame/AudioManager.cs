@@ -19,7 +19,7 @@ namespace MainGame
         /// Round-robin sources for one-shot effects. With two sources the index runs 0, 1, 0, 1,
         /// and PlayOneShot lets several clips overlap on the same source.
         /// </summary>
-        private AudioSource[] _oneShopSources;
+        private AudioSource[] _oneShotSources;
         private int _currentOneShotIndex;
         private const int MAX_ONESHOT_NUM = 2;
         /// <summary>
@@ -65,23 +65,23 @@ namespace MainGame
                 Object.DontDestroyOnLoad(_audioObj);
                 _audioObj.name = "AudioManager";
 
-                _oneShopSources = new AudioSource[MAX_ONESHOT_NUM];
+                _oneShotSources = new AudioSource[MAX_ONESHOT_NUM];
                 _currentOneShotIndex = 0;
                 for (int i = 0; i < MAX_ONESHOT_NUM; ++i)
                 {
-                    _oneShopSources[i] = _audioObj.AddComponent<AudioSource>();
-                    _oneShopSources[i].playOnAwake = false;
-                    _oneShopSources[i].loop = false;
+                    _oneShotSources[i] = _audioObj.AddComponent<AudioSource>();
+                    _oneShotSources[i].playOnAwake = false;
+                    _oneShotSources[i].loop = false;
                 }
 
                 _continueSources = new Stack<AudioSource>();
                 _cacheContinueMap = new Dictionary<string, AudioSource>();
                 for (int i = 0; i < MAX_CONTINUE_NUM; ++i)
                 {
-                    AudioSource v_as = _audioObj.AddComponent<AudioSource>();
-                    v_as.playOnAwake = false;
-                    v_as.loop = false;
-                    _continueSources.Push(v_as);
+                    AudioSource source = _audioObj.AddComponent<AudioSource>();
+                    source.playOnAwake = false;
+                    source.loop = false;
+                    _continueSources.Push(source);
                 }
             }
         }
@@ -139,7 +139,7 @@ namespace MainGame
                     {
                         return true;
                     }
-                    _oneShopSources[_currentOneShotIndex].PlayOneShot(clip);
+                    _oneShotSources[_currentOneShotIndex].PlayOneShot(clip);
                     _currentOneShotIndex++;
                     if(_currentOneShotIndex>= MAX_ONESHOT_NUM)
                     {
@@ -244,18 +244,18 @@ namespace MainGame
         public void MuteAudio()
         {
             _forceMute = true;
-            foreach(var v_as in _cacheContinueMap.Values)
+            foreach(var source in _cacheContinueMap.Values)
             {
-                v_as.volume = 0.0f;
+                source.volume = 0.0f;
             }
         }
 
         public void RestoreAudio()
         {
             _forceMute = false;
-            foreach (var v_as in _cacheContinueMap.Values)
+            foreach (var source in _cacheContinueMap.Values)
             {
-                v_as.volume = 1.0f;
+                source.volume = 1.0f;
             }
         }
     }

@@ -161,22 +161,22 @@ namespace MainGame
         public void AddChest(EChestType chestType)
         {
             List<OddItem> rewardItems = new List<OddItem>();
-            var item_idsStr = _confMap[chestType].reward_item.AutoSubstring(1).SplitToInt(",");
-            var item_numStr = _confMap[chestType].num.AutoSubstring(1).SplitToInt(",");
-            var item_oddStr = _confMap[chestType].odds.AutoSubstring(1).SplitToInt(",");
-            if (item_idsStr.Length != item_numStr.Length || item_idsStr.Length != item_oddStr.Length)
+            var itemIds = _confMap[chestType].reward_item.AutoSubstring(1).SplitToInt(",");
+            var itemNums = _confMap[chestType].num.AutoSubstring(1).SplitToInt(",");
+            var itemOdds = _confMap[chestType].odds.AutoSubstring(1).SplitToInt(",");
+            if (itemIds.Length != itemNums.Length || itemIds.Length != itemOdds.Length)
             {
                 throw new System.Exception(string.Format("数据异常,宝箱表异常"));
             }
 
-            for(int index = 0, len = item_idsStr.Length; index < len; index++)
+            for(int index = 0, len = itemIds.Length; index < len; index++)
             {
                 rewardItems.Add(
                     new OddItem
                     {
-                        id = item_idsStr[index],
-                        number = item_numStr[index],
-                        odd = item_oddStr[index]
+                        id = itemIds[index],
+                        number = itemNums[index],
+                        odd = itemOdds[index]
                     });
             }
             ChestData chest = new ChestData

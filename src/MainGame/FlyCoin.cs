@@ -13,8 +13,8 @@ namespace MainGame
         void Start()
         { 
             
-            var img = GetComponent<Collider2D>();
-            img.enabled = false;
+            var coinCollider = GetComponent<Collider2D>();
+            coinCollider.enabled = false;
 
              
             var coinPos = AlnoLor.UI.UIManager.instance.Get<UI_Coin>().img_token.transform.position;

@@ -13,7 +13,7 @@ namespace MainGame
         private int _scoreTimerID;
         private int _coinCount;
         private int _energyCount;
-        public const int MAX_ENERYGY_COUNT = 100;
+        public const int MAX_ENERGY_COUNT = 100;
         private const float AD_SKIP_TIME = 60;
         public float _lastWatchADTime { get; private set; }
         private float _startGameTick;
@@ -59,12 +59,12 @@ namespace MainGame
             // 判断是否连续两日登陆
             _continueOpenDay = LocalData.instance.GetInt(CONTINUE_OPEN_COUNT, 1);
             _lastOpenTime = LocalData.instance.GetLong(SAVE_OPEN_TIME, 0);
-            var time = new System.DateTime(_lastOpenTime);
-            long currDay = System.DateTime.Now.Ticks;
-            LocalData.instance.SaveLong(SAVE_OPEN_TIME, currDay);
+            var lastTime = new System.DateTime(_lastOpenTime);
+            long currTicks = System.DateTime.Now.Ticks;
+            LocalData.instance.SaveLong(SAVE_OPEN_TIME, currTicks);
 
-            var time2 = new System.DateTime(currDay);
-            var delta = (time2.Date - time.Date).Days;
+            var currTime = new System.DateTime(currTicks);
+            var delta = (currTime.Date - lastTime.Date).Days;
             if (delta == 1)
             {
                 _continueOpenDay++;
@@ -75,7 +75,7 @@ namespace MainGame
             }
 
             LocalData.instance.SaveInt(CONTINUE_OPEN_COUNT, _continueOpenDay);
-            LTDebug.Log("上次打开:" + time + ",已连续登陆" + _continueOpenDay + "天");
+            LTDebug.Log("上次打开:" + lastTime + ",已连续登陆" + _continueOpenDay + "天");
 
             // 初始化,为了读档重置要放在最底下
             eState = EGameState.READY;
@@ -99,7 +99,7 @@ namespace MainGame
         public int addCoinCount { get; private set; }
         public int coinCount { get { return _coinCount; } }
         public string scoreStr { get { return string.Format("{0:0.0}", score); } }
-        public string cointStr { get { return string.Format("{0}", coinCount); } }
+        public string coinStr { get { return string.Format("{0}", coinCount); } }
         public string selfTopScoreStr
         {
             get
@@ -310,9 +310,9 @@ namespace MainGame
                 return;
             _energyCount += value;
             LTEventCenter.SendNotify("UPDATE_ENERGY");
-            if (_energyCount >= MAX_ENERYGY_COUNT)
+            if (_energyCount >= MAX_ENERGY_COUNT)
             {
-                _energyCount = MAX_ENERYGY_COUNT;
+                _energyCount = MAX_ENERGY_COUNT;
                 Debug.Log("触发切换场景");
                 LTEventCenter.SendNotify("CLOSE_UI_Checkpoint");
                 MonoHelper.instance.StartCoroutine(_SwitchToRewardScene());

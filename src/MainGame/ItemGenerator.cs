@@ -10,7 +10,7 @@ namespace MainGame
         GameObject _itemObj;
 
         int _coinGenStep;
-        int _enerygyGenStep;
+        int _energyGenStep;
 
         int _fishSkipIndex = 20;
         public ItemGenerator(Transform parent)
@@ -24,7 +24,7 @@ namespace MainGame
         public void Init()
         {
             _coinGenStep = 0;
-            _enerygyGenStep = 0;
+            _energyGenStep = 0;
             _fishSkipIndex = 20;
         }
 
@@ -113,24 +113,24 @@ namespace MainGame
             return false;
         }
 
-        void _GenEnerrgy(int index, bool isGenCoin)
+        void _GenEnergy(int index, bool isGenCoin)
         {
-            _enerygyGenStep++;
-            if (_enerygyGenStep > GlobalUnit.gameConfig.energyRefreshCount)
+            _energyGenStep++;
+            if (_energyGenStep > GlobalUnit.gameConfig.energyRefreshCount)
             {
                 var obj = AlnoLorObjPool.instance.GetObj("energy");
                 obj.transform.SetParent(_itemObj.transform);
                 obj.transform.position = new Vector3(isGenCoin ? index - 2 : index, 6, 0);
                 obj.GetComponent<GameCoin>().Init();
                 obj.SetActive(true);
-                _enerygyGenStep = 0;
+                _energyGenStep = 0;
             }
         }
 
         void _GenCoinAndEnergy(int index)
         {
-            var isRecd = _GenCoin(index);
-            _GenEnerrgy(index, isRecd);
+            var isGenCoin = _GenCoin(index);
+            _GenEnergy(index, isGenCoin);
         }
 
         void _GenFish(int index)

@@ -91,22 +91,22 @@ namespace MainGame
                 newIndex = 0;
             }
 
-            var data = _levelData[_useLevelUpIndex];
+            var upData = _levelData[_useLevelUpIndex];
             while (_lastUpX < index)
             {
-                var stickData = data.upList[_lastUpIndex];
+                var stickData = upData.upList[_lastUpIndex];
                 var stickObj = AlnoLorObjPool.instance.GetObj(string.Format("upStick_0{0}", stickData.stickIndex));
                 stickObj.transform.SetParent(_upObj.transform);
                 stickObj.transform.position = stickData.position + new Vector3(_startUpX, 0, 0);
                 stickObj.SetActive(true);
                 
                 _lastUpIndex++;
-                if (_lastUpIndex >= data.upList.Length)
+                if (_lastUpIndex >= upData.upList.Length)
                 {
                     _startUpX = stickData.position.x + _startUpX;
                     _useLevelUpIndex = newIndex;
                     _stepSimple--;
-                    data = _levelData[_useLevelUpIndex];
+                    upData = _levelData[_useLevelUpIndex];
                     _lastUpIndex = 0;
                 }
 
@@ -114,21 +114,21 @@ namespace MainGame
                 
             }
 
-            var data1 = _levelData[_useLevelDownIndex];
+            var downData = _levelData[_useLevelDownIndex];
             while (_lastDownX < index)
             {
-                var stickData = data1.downList[_lastDownIndex];
+                var stickData = downData.downList[_lastDownIndex];
                 var stickObj = AlnoLorObjPool.instance.GetObj(string.Format("downStick_0{0}", stickData.stickIndex));
                 stickObj.transform.SetParent(_downObj.transform);
                 stickObj.transform.position = stickData.position + new Vector3(_startDownX, 0, 0);
                 stickObj.SetActive(true);
 
                 _lastDownIndex++;
-                if (_lastDownIndex >= data1.downList.Length)
+                if (_lastDownIndex >= downData.downList.Length)
                 {
                     _startDownX = stickData.position.x + _startDownX;
                     _useLevelDownIndex = newIndex;
-                    data1 = _levelData[_useLevelDownIndex];
+                    downData = _levelData[_useLevelDownIndex];
                     _lastDownIndex = 0;
                 }
                

@@ -99,7 +99,7 @@ namespace MainGame
             }
             var ratio = Mathf.Clamp01(owner.linkData.currentLinkLength / owner.linkData.linkLength);
             var pos = (owner.linkData.linkPos - owner.transform.localPosition) * ratio + owner.transform.localPosition;
-            anchorObj.SetPostion(_linkStart.transform.position, pos);
+            anchorObj.SetPosition(_linkStart.transform.position, pos);
 
             if (isLineRender)
             {

@@ -23,7 +23,7 @@ namespace MainGame
             _Request().Wait();
         }
 
-        public bool isNetTimeAvaliable
+        public bool isNetTimeAvailable
         {
             get
             {

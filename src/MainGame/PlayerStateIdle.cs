@@ -16,11 +16,11 @@ namespace MainGame
         {
             _eventContainer = new LTEventContainer();
             _eventContainer.BindEvent("PRESS_START", _HandlePressStart);
-            _eventContainer.BindEvent("REWARD_REPLAY", _HandleRwardReplay);
+            _eventContainer.BindEvent("REWARD_REPLAY", _HandleRewardReplay);
             _eventContainer.BindEvent("ENTER_USER_GUIDE", _HandleEnterGuide);
         }
 
-        private void _HandleRwardReplay()
+        private void _HandleRewardReplay()
         {
             _isStarted = true;
             _isContinue = true;
@@ -126,7 +126,7 @@ namespace MainGame
         public override void OnExit(BaseState enterState, object param)
         {
             base.OnExit(enterState, param);
-            owner.isConlision = false;
+            owner.isCollision = false;
             _eventContainer.UnRegistAll();
             GameManager.instance.StartGame(_isContinue, _isGuide);
             LTEventCenter.SendNotify("START_GAME");

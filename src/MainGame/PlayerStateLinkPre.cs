@@ -28,7 +28,7 @@ namespace MainGame
         public override void OnRuning(object param)
         {
             base.OnRuning(param);
-            var isTriggerGudie = false;
+            var isTriggerGuide = false;
             
             //------ 引导逻辑 -----
             if (GameManager.instance.isGuide)
@@ -37,7 +37,7 @@ namespace MainGame
 
                 //允许触碰最低线
                 if (owner.transform.position.y < guideY - 1)
-                    isTriggerGudie = true;
+                    isTriggerGuide = true;
 
                 if ( owner.isPressed)
                 {
@@ -53,7 +53,7 @@ namespace MainGame
                 }
             }
 
-            if (!isTriggerGudie)
+            if (!isTriggerGuide)
             {
                 owner.velocity += GameCommon.downAddSpeed * Time.deltaTime;
             }
@@ -64,10 +64,10 @@ namespace MainGame
 
             owner.transform.localPosition += owner.velocity * Time.deltaTime;
             owner.linkData.currentLinkLength += Time.deltaTime * GameCommon.linkSpeed;
-            var precent = Mathf.Clamp01(owner.linkData.currentLinkLength / owner.linkData.linkLength);
-            var currLinkPos = (owner.linkData.linkPos - owner.transform.localPosition) * precent + owner.transform.localPosition;
+            var percent = Mathf.Clamp01(owner.linkData.currentLinkLength / owner.linkData.linkLength);
+            var currLinkPos = (owner.linkData.linkPos - owner.transform.localPosition) * percent + owner.transform.localPosition;
 
-            if (precent >= 1)
+            if (percent >= 1)
             {
                 _isFinished = true;
                 _nextState = EPlayerState.LINK_ING;

@@ -37,19 +37,19 @@ namespace MainGame
             _lastPressState = owner.isPressed;
 
             owner.velocity += (GameCommon.downAddSpeed + new Vector3(0, -8, 0)) * Time.deltaTime;
-            Vector3 newPosi = owner.transform.localPosition + owner.velocity * Time.deltaTime;
+            Vector3 newPos = owner.transform.localPosition + owner.velocity * Time.deltaTime;
 
-            if (newPosi.y < MIN_HEIGHT)
+            if (newPos.y < MIN_HEIGHT)
             {
-                newPosi.y = MIN_HEIGHT;
+                newPos.y = MIN_HEIGHT;
                 owner.velocity = new Vector3(1, 0, 0);
             }
-            if (newPosi.y > MAX_HEIGHT)
+            if (newPos.y > MAX_HEIGHT)
             {
-                newPosi.y = MAX_HEIGHT;
+                newPos.y = MAX_HEIGHT;
             }
 
-            owner.transform.localPosition = newPosi;
+            owner.transform.localPosition = newPos;
         }
     }
 }

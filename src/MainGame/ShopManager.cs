@@ -11,10 +11,10 @@ namespace MainGame
         private ShopManager()
         {
             _playerList = new List<ShopItem>();
-            _eventCotaniner = new LTEventContainer();
-            _eventCotaniner.BindEvent("SHOP_UNLOCK_CHECK", _HandleShopUnlockCheck, false);
-            _eventCotaniner.BindEvent("GAME_OVER", _HandleGameOver, false);
-            _eventCotaniner.BindEvent("CLOSE_SHOP_UI", _HandleShopClose, false);
+            _eventContainer = new LTEventContainer();
+            _eventContainer.BindEvent("SHOP_UNLOCK_CHECK", _HandleShopUnlockCheck, false);
+            _eventContainer.BindEvent("GAME_OVER", _HandleGameOver, false);
+            _eventContainer.BindEvent("CLOSE_SHOP_UI", _HandleShopClose, false);
             _isInited = false;
         }
 
@@ -60,7 +60,7 @@ namespace MainGame
         private UnlockProgressData _unlockProgressData;
         private bool _isInited;
 
-        private LTEventContainer _eventCotaniner;
+        private LTEventContainer _eventContainer;
         private static ShopManager _instance;
         public static ShopManager instance
         {
@@ -231,7 +231,7 @@ namespace MainGame
                     _playerList.Add(item);
                 }
             }
-            _eventCotaniner.RegistAll();
+            _eventContainer.RegistAll();
         }
         public void LoadSaveData()
         {
@@ -251,8 +251,8 @@ namespace MainGame
             {
                 playerItem.unlockState = _saveData.GetItemState(playerItem.id);
 
-                var isSelct = _saveData.IsPlayerSelected(playerItem.id);
-                if (isSelct)
+                var isSelected = _saveData.IsPlayerSelected(playerItem.id);
+                if (isSelected)
                 {
                     SelectPlayer(playerItem);
                     isFoundSelectItem = true;
@@ -263,8 +263,8 @@ namespace MainGame
                 _saveData.selectRoldID = _playerList[0].id;
                 foreach (var playerItem in _playerList)
                 {
-                    var isSelct = _saveData.IsPlayerSelected(playerItem.id);
-                    if (isSelct)
+                    var isSelected = _saveData.IsPlayerSelected(playerItem.id);
+                    if (isSelected)
                     {
                         SelectPlayer(playerItem);
                         isFoundSelectItem = true;

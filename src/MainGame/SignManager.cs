@@ -36,7 +36,7 @@ namespace MainGame
 
         public SignManager()
         {
-            bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvaliable;
+            bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable;
             //如果时间可用 那么就直接可以做判断
             if (isNetAvailable)
             {
@@ -93,7 +93,7 @@ namespace MainGame
 
         private void _Update()
         {
-            bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvaliable;
+            bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable;
             //如果时间可用 那么就直接可以做判断
             if (isNetAvailable)
             {

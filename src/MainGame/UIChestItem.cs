@@ -75,21 +75,21 @@ namespace MainGame
                 m_obj_open.SetActive(false);
                 m_obj_node.SetActive(false);
                 _SetNumberText(0);
-                BoxStencil type = ChestManager.instance.GetChestDataByType(_cacheChestType);
-                int sec = type.unlock_time % 60;
-                int min = type.unlock_time / 60;
+                BoxStencil boxData = ChestManager.instance.GetChestDataByType(_cacheChestType);
+                int minutes = boxData.unlock_time % 60;
+                int hours = boxData.unlock_time / 60;
 
-                if (sec == 0)
+                if (minutes == 0)
                 {
-                    m_text_time.text = min + "H";
+                    m_text_time.text = hours + "H";
                 }
-                else if (min == 0)
+                else if (hours == 0)
                 {
-                    m_text_time.text = sec + "M";
+                    m_text_time.text = minutes + "M";
                 }
                 else
                 {
-                    m_text_time.text = string.Format("{0:00}H{1:00}M", min, sec);
+                    m_text_time.text = string.Format("{0:00}H{1:00}M", hours, minutes);
                 }
             }
             else
@@ -104,21 +104,21 @@ namespace MainGame
                         m_obj_unlocking.SetActive(false);
                         m_obj_open.SetActive(false);
                         _SetNumberText(_chestList.Count);
-                        BoxStencil type = ChestManager.instance.GetChestDataByType(_cacheChestType);
-                        int sec = type.unlock_time % 60;
-                        int min = type.unlock_time / 60;
+                        BoxStencil boxData = ChestManager.instance.GetChestDataByType(_cacheChestType);
+                        int minutes = boxData.unlock_time % 60;
+                        int hours = boxData.unlock_time / 60;
 
-                        if (sec == 0)
+                        if (minutes == 0)
                         {
-                            m_text_time.text = min + "H";
+                            m_text_time.text = hours + "H";
                         }
-                        else if (min == 0)
+                        else if (hours == 0)
                         {
-                            m_text_time.text = sec + "M";
+                            m_text_time.text = minutes + "M";
                         }
                         else
                         {
-                            m_text_time.text = string.Format("{0:00}H{1:00}M", min, sec);
+                            m_text_time.text = string.Format("{0:00}H{1:00}M", hours, minutes);
                         }
                         break;
                     case EChestState.OPENED:
@@ -174,7 +174,7 @@ namespace MainGame
                 return;
             }
 
-            if (!GlobalUnit.netTimeManager.isNetTimeAvaliable)
+            if (!GlobalUnit.netTimeManager.isNetTimeAvailable)
             {
                 LTEventCenter.SendNotify("OPEN_TOAST_UI", "Failed to connect time server");
                 return;
@@ -189,7 +189,7 @@ namespace MainGame
         public void OnClickWatchAd()
         {
             GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
-            if (!ADManager.instance.isRwardAdsLoaded)
+            if (!ADManager.instance.isRewardAdsLoaded)
             {
                 LTEventCenter.SendNotify("OPEN_TOAST_UI", "No Ads Avalaible");
                 return;
@@ -227,7 +227,7 @@ namespace MainGame
                 LTEventCenter.SendNotify("OPEN_TOAST_UI", "NOT enough coin!");
                 return;
             }
-            if (!GlobalUnit.netTimeManager.isNetTimeAvaliable)
+            if (!GlobalUnit.netTimeManager.isNetTimeAvailable)
             {
                 LTEventCenter.SendNotify("OPEN_TOAST_UI", "Failed to connect time server");
                 return;

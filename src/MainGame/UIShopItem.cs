@@ -113,7 +113,7 @@ namespace MainGame
                         }
                     case EShopItemType.CHEST:
                         {
-                            if (!GlobalUnit.netTimeManager.isNetTimeAvaliable)
+                            if (!GlobalUnit.netTimeManager.isNetTimeAvailable)
                             {
                                 AlnoLor.LTEventCenter.SendNotify("OPEN_TOAST_UI", "Failed to connect time server");
                             }
@@ -216,8 +216,8 @@ namespace MainGame
                             case EChestState.NEW_GET:
                                 m_NormalBottom.SetActive(true);
                                 m_OpenBottom.SetActive(false);
-                                long timeMins = _cacheItem.chestData.needTime/60;
-                                m_ItemDesc.text = string.Format("{0}H", timeMins);
+                                long timeHours = _cacheItem.chestData.needTime/60;
+                                m_ItemDesc.text = string.Format("{0}H", timeHours);
                                 m_RedNode.SetActive(_cacheItem.chestData.state == EChestState.NEW_GET);
                                 m_ItemDesc.gameObject.SetActive(true);
                                 break;

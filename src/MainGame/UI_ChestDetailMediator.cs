@@ -62,8 +62,8 @@ namespace MainGame
             else
             {
                 //检测网络是否可用
-                bool isNetAvaliable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvaliable;
-                if (!isNetAvaliable)
+                bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable;
+                if (!isNetAvailable)
                 {
                     AlnoLor.LTEventCenter.SendNotify("OPEN_TOAST_UI", "Failed to connect time server");
                     return;
@@ -78,7 +78,7 @@ namespace MainGame
         private void _OnClickWatchAD()
         {
             MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
-            if (ADManager.instance.isRwardAdsLoaded)
+            if (ADManager.instance.isRewardAdsLoaded)
             {
                 _CloseAllUI();
                 MainGame.GlobalUnit.audioManager.MuteAudio();
@@ -89,8 +89,8 @@ namespace MainGame
                     AlnoLor.LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
 
                     //检测网络是否可用
-                    bool isNetAvaliable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvaliable;
-                    if (!isNetAvaliable)
+                    bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable;
+                    if (!isNetAvailable)
                     {
                         AlnoLor.LTEventCenter.SendNotify("OPEN_TOAST_UI", "Failed to connect time server");
                         return;

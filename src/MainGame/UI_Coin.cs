@@ -48,7 +48,7 @@ namespace MainGame
 
         protected override void _OnPreShow()
         {
-            text_coin.text = GameManager.instance.cointStr;
+            text_coin.text = GameManager.instance.coinStr;
             _HandleTokenChange();
             base._OnPreShow();
         }
@@ -56,7 +56,7 @@ namespace MainGame
         private void _HandleGameStart()
         {
             text_token.text = GameManager.instance.tokenCount + String.Empty;
-            text_coin.text = GameManager.instance.cointStr;
+            text_coin.text = GameManager.instance.coinStr;
         }
 
         private void _HandleTokenChange()
@@ -67,12 +67,12 @@ namespace MainGame
 
         private void _HandleCoinChange()
         {
-            text_coin.text = GameManager.instance.cointStr;
+            text_coin.text = GameManager.instance.coinStr;
             text_coin.rectTransform.DOShakeScale(0.2f, 1.0f, 10, 90, true)
                 .OnComplete(() =>
                 {
                     text_coin.rectTransform.localScale = Vector3.one;
-                    text_coin.text = GameManager.instance.cointStr;
+                    text_coin.text = GameManager.instance.coinStr;
                 })
                 .Play();
         }

@@ -55,7 +55,7 @@ namespace MainGame
         public Action onClick_btn_get_coin;
         public Action onClick_btn_rank;
         public Action onClick_btn_shop;
-        const float DCREASE_SPEED = 0.2f;
+        const float DECREASE_SPEED = 0.2f;
         public bool isShopBack = false;
 
         protected override void _OnLoaded()
@@ -196,7 +196,7 @@ namespace MainGame
                 return;
             }
 
-            progress_ad.value -= DCREASE_SPEED * Time.deltaTime;
+            progress_ad.value -= DECREASE_SPEED * Time.deltaTime;
             if (progress_ad.value <= 0)
             {
                 SwitchToDead();
@@ -225,27 +225,27 @@ namespace MainGame
             panel_continue.SetActive(false);
             panel_dead.SetActive(true);
             List<EChestType> getChests = GameManager.instance.chestList;
-            int count1 = 0, count2 = 0, count3 = 0;
+            int normalCount = 0, middleCount = 0, highCount = 0;
             foreach (var chest in getChests)
             {
                 ChestManager.instance.AddChest(chest);
                 switch (chest)
                 {
                     case EChestType.HIGH:
-                        count3++;
+                        highCount++;
                         break;
                     case EChestType.MIDDLE:
-                        count2++;
+                        middleCount++;
                         break;
                     case EChestType.NORMAL:
-                        count1++;
+                        normalCount++;
                         break;
                 }
             }
-            _SetChestCount(img_chest_low, count1, EChestType.NORMAL);
-            _SetChestCount(img_chest_middle, count2, EChestType.MIDDLE);
-            _SetChestCount(img_chest_high, count3, EChestType.HIGH);
-            img_empty.gameObject.SetActive(count1 == 0 && count2 == 0 && count3 == 0);
+            _SetChestCount(img_chest_low, normalCount, EChestType.NORMAL);
+            _SetChestCount(img_chest_middle, middleCount, EChestType.MIDDLE);
+            _SetChestCount(img_chest_high, highCount, EChestType.HIGH);
+            img_empty.gameObject.SetActive(normalCount == 0 && middleCount == 0 && highCount == 0);
         }
 
         private void _SetChestCount(Image parent, int count, EChestType chestLevel)

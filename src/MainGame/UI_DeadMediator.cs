@@ -80,7 +80,7 @@ namespace MainGame
         {
             MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             //是否有广告可以弹出
-            if (ADManager.instance.isRwardAdsLoaded)
+            if (ADManager.instance.isRewardAdsLoaded)
             {
                 MainGame.GlobalUnit.analytics.LogEvent("click_add_coin");
                 MainGame.GlobalUnit.audioManager.MuteAudio();
@@ -138,7 +138,7 @@ namespace MainGame
             MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
             MainGame.GlobalUnit.analytics.LogEvent("Revive");
             //是否有广告可以弹出
-            if (ADManager.instance.isRwardAdsLoaded)
+            if (ADManager.instance.isRewardAdsLoaded)
             {
                 MainGame.GlobalUnit.audioManager.MuteAudio();
                

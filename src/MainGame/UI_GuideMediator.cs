@@ -38,7 +38,7 @@ namespace MainGame
         void _OnClickOk()
         {
             _CloseAllUI();
-            if (LocalData.instance.isFirstLauch)
+            if (LocalData.instance.isFirstLaunch)
             {
                 GlobalUnit.analytics.LogEvent("Tutoria_OK");
             }

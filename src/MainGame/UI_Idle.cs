@@ -190,7 +190,7 @@ namespace MainGame
 
         public void UpdateCoin()
         {
-            text_coin.text = GameManager.instance.cointStr;
+            text_coin.text = GameManager.instance.coinStr;
         }
         protected override void _OnShowed()
         {

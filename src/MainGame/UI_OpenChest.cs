@@ -117,9 +117,9 @@ namespace MainGame
             bg.gameObject.SetActive(true);
         }
         
-        public void OpenChest(List<ChestReward> rewadList)
+        public void OpenChest(List<ChestReward> rewardList)
         {
-            _rewardList = rewadList;
+            _rewardList = rewardList;
             btn_open.gameObject.SetActive(false);
             baoxiang_ani.GetComponent<Animation>().Play();
             foreach (var item in _markObjs)

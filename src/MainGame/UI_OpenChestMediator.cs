@@ -46,24 +46,24 @@ namespace MainGame
 
         void _OnClickOpen()
         {
-            var reward = ChestManager.instance.RealOpenChest(_cacheItem.chestData);
-            foreach (var re in reward)
+            var rewards = ChestManager.instance.RealOpenChest(_cacheItem.chestData);
+            foreach (var reward in rewards)
             {
-                if (re.id == 0)
+                if (reward.id == 0)
                 {
-                    GameManager.instance.AddCoin(re.number);
+                    GameManager.instance.AddCoin(reward.number);
                 }
                 else
                 {
-                    RideManager.instance.AddFragment(re.id, re.number);
-                    var rideData = RideManager.instance.GetRideData(re.id);
+                    RideManager.instance.AddFragment(reward.id, reward.number);
+                    var rideData = RideManager.instance.GetRideData(reward.id);
                     if (rideData.currentCount > rideData.maxRequireCount || rideData.rideType == ERideState.PERFECTIVE)
                     {
                         GameManager.instance.AddCoin(rideData.valueCoin);
                     }
                 }
             }
-            _GetUI<UI_OpenChest>().OpenChest(reward);
+            _GetUI<UI_OpenChest>().OpenChest(rewards);
             GlobalUnit.audioManager.PlayOneShot(AudioIDs.OPEN_CHEST);
             LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
         }

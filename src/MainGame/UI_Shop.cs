@@ -140,13 +140,13 @@ namespace MainGame
             text_empty.gameObject.SetActive(_totalCount <= 0);                    //setting text to show when total count <= 0
 
             float COLUMN = 3f;
-            var btmpcnt = scrollView.ItemTotalCount;                              //current scrollview child item count
+            var currentCount = scrollView.ItemTotalCount;                              //current scrollview child item count
 
-            var cnt = Mathf.CeilToInt(_totalCount / COLUMN);
+            var lineCount = Mathf.CeilToInt(_totalCount / COLUMN);
 
-            if (cnt != btmpcnt)                                                        //refresh when different 
+            if (lineCount != currentCount)                                                        //refresh when different 
             {
-                scrollView.SetListItemCount(cnt);
+                scrollView.SetListItemCount(lineCount);
             }
 
             scrollView.RefreshAllShownItem();                                          //refresh scrollview at end 
@@ -183,12 +183,12 @@ namespace MainGame
 
             LoopListViewItem2 item = listView.NewListViewItem("itemList0");
             UISubList subList = item.GetComponent<UISubList>();
-            int fdCount = subList.list.Count;
+            int columnCount = subList.list.Count;
 
             //looping item (columns)
-            for (int i = 0; i < fdCount; ++i)
+            for (int i = 0; i < columnCount; ++i)
             {
-                int subIndex = index * fdCount + i;                                             //get item index with global position
+                int subIndex = index * columnCount + i;                                             //get item index with global position
                 ShopItem data = null;
                 switch (showType)                                                               //using each shop type to get shooping item data
                 {

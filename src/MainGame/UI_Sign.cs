@@ -48,12 +48,12 @@ namespace MainGame
 
             for (int i = 0; i < 5; i++)
             {
-                var tmp = UnityEngine.Object.Instantiate(_sampleObj);
-                tmp.transform.SetParent(content_all.transform);
+                var item = UnityEngine.Object.Instantiate(_sampleObj);
+                item.transform.SetParent(content_all.transform);
 
-                tmp.GetComponent<UISignItem>().Refresh(GlobalUnit.signManager.coinArray[i], i+1, data.signDay);
+                item.GetComponent<UISignItem>().Refresh(GlobalUnit.signManager.coinArray[i], i+1, data.signDay);
 
-                tmp.SetActive(true);
+                item.SetActive(true);
             }
 
             base._OnPreShow();

@@ -32,7 +32,7 @@ namespace MainGame
 
         void _OnClickWatchAds()
         {
-            if (ADManager.instance.isRwardAdsLoaded)
+            if (ADManager.instance.isRewardAdsLoaded)
             {
                 _CloseAllUI();
                 ADManager.instance.ShowRewardAds(() =>

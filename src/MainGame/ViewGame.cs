@@ -57,62 +57,62 @@ namespace MainGame
         private const string EAT_COIN = "Assets/data/prefab/items/cjb.prefab";
         private const string EAT_FISH = "Assets/data/prefab/items/dise.prefab";
 
-        private LTEventContainer _eventCotainer;
+        private LTEventContainer _eventContainer;
         public ViewGame()
         {
-            _eventCotainer = new LTEventContainer();
+            _eventContainer = new LTEventContainer();
         }
 
         public void CreateAll()
         {
-            _eventCotainer.RegistAll();
+            _eventContainer.RegistAll();
 
-            LTMultiLoader l_mutiLoader = new LTMultiLoader();
-            l_mutiLoader.AddLoadData(WORLD_PATH);
-            l_mutiLoader.AddLoadData(LIGHT_PATH);
-            l_mutiLoader.AddLoadData(CAMERA_PATH);
-            l_mutiLoader.AddLoadData(PLAYER_PATH);
-            l_mutiLoader.AddLoadData(COIN_PATH);
-            l_mutiLoader.AddLoadData(BG_PLANTS_PATH);
-            l_mutiLoader.AddLoadData(BG_GROUND_PATH);
-            l_mutiLoader.AddLoadData(LIEHEN_PATH);
-            l_mutiLoader.AddLoadData(ENERGY_PATH);
+            LTMultiLoader l_multiLoader = new LTMultiLoader();
+            l_multiLoader.AddLoadData(WORLD_PATH);
+            l_multiLoader.AddLoadData(LIGHT_PATH);
+            l_multiLoader.AddLoadData(CAMERA_PATH);
+            l_multiLoader.AddLoadData(PLAYER_PATH);
+            l_multiLoader.AddLoadData(COIN_PATH);
+            l_multiLoader.AddLoadData(BG_PLANTS_PATH);
+            l_multiLoader.AddLoadData(BG_GROUND_PATH);
+            l_multiLoader.AddLoadData(LIEHEN_PATH);
+            l_multiLoader.AddLoadData(ENERGY_PATH);
             // Race fish 01 to 03 are queued here and pooled near the end of the coroutine with the
             // same 1-based index.
             for(int i = 0; i < 3; i++)
             {
-                l_mutiLoader.AddLoadData(string.Format(RACE_FISH, i+1));
+                l_multiLoader.AddLoadData(string.Format(RACE_FISH, i+1));
             }
-            l_mutiLoader.AddLoadData(CHENCHUAN_PATH);
-            l_mutiLoader.AddLoadData(YINWULUO_PATH);
-            l_mutiLoader.AddLoadData(BIG_FISH_PATH);
-            l_mutiLoader.AddLoadData(BG_FAR);
-            l_mutiLoader.AddLoadData(SHAQIU_PATH);
-            l_mutiLoader.AddLoadData(SHAQIU01_PATH);
+            l_multiLoader.AddLoadData(CHENCHUAN_PATH);
+            l_multiLoader.AddLoadData(YINWULUO_PATH);
+            l_multiLoader.AddLoadData(BIG_FISH_PATH);
+            l_multiLoader.AddLoadData(BG_FAR);
+            l_multiLoader.AddLoadData(SHAQIU_PATH);
+            l_multiLoader.AddLoadData(SHAQIU01_PATH);
 
-            l_mutiLoader.AddLoadData(EAT_COIN);
-            l_mutiLoader.AddLoadData(EAT_FISH);
+            l_multiLoader.AddLoadData(EAT_COIN);
+            l_multiLoader.AddLoadData(EAT_FISH);
 
 
             // Only yu_01 and yu_02 are queued, matching the two fish pooled later.
             for (int i = 1; i <= 2; i++)
             {
-                l_mutiLoader.AddLoadData(string.Format(YU_PATH, i));
+                l_multiLoader.AddLoadData(string.Format(YU_PATH, i));
             }
 
             // Sticks 01 to 05 of each kind are queued here, and the coroutine pools the same five.
             for (int i = 0; i < DOWN_COUNT; i++)
             {
-                l_mutiLoader.AddLoadData(string.Format(DOWN_STICK_PATH, i+1));
+                l_multiLoader.AddLoadData(string.Format(DOWN_STICK_PATH, i+1));
             }
 
             for (int i = 0; i < UP_COUNT; i++)
             {
-                l_mutiLoader.AddLoadData(string.Format(UP_STICK_PATH, i + 1));
+                l_multiLoader.AddLoadData(string.Format(UP_STICK_PATH, i + 1));
             }
 
             // _OnAllLoaded runs once every queued path has finished.
-            l_mutiLoader.StartLoad(_OnAllLoaded, null);
+            l_multiLoader.StartLoad(_OnAllLoaded, null);
         }
 
         private void _OnAllLoaded(LTMultiLoader l)
@@ -156,9 +156,9 @@ namespace MainGame
 
             for (int i = 0; i < UP_COUNT; i++)
             {
-                var cacheUpSitck = l.GetObj(string.Format(UP_STICK_PATH, i + 1)) as GameObject;
-                LTMatShareHelper.instance.CacheAndReplaceMat(cacheUpSitck);
-                AlnoLorObjPool.instance.AddObjPool(new AlnoLorObjPollData(cacheUpSitck.name, cacheUpSitck, 10, 20));
+                var cacheUpStick = l.GetObj(string.Format(UP_STICK_PATH, i + 1)) as GameObject;
+                LTMatShareHelper.instance.CacheAndReplaceMat(cacheUpStick);
+                AlnoLorObjPool.instance.AddObjPool(new AlnoLorObjPollData(cacheUpStick.name, cacheUpStick, 10, 20));
                 yield return null;
             }
 
@@ -256,7 +256,7 @@ namespace MainGame
             _player.Init();
             yield return null;
 
-            var isFirstLauch = AlnoLor.Utils.LocalData.instance.isFirstLauch;
+            var isFirstLaunch = AlnoLor.Utils.LocalData.instance.isFirstLaunch;
             // The idle UI opens only after the whole scene and the player model are ready.
             AlnoLor.LTEventCenter.SendNotify(UI.NtMessage.OPEN_IDLE_UI);
 

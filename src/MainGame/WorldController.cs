@@ -15,7 +15,7 @@ namespace MainGame
 
         private LevelGenerator _levelGenerator;
         private ItemGenerator _itemGenerator;
-        private BGGenerator _bGGenerator;
+        private BGGenerator _bgGenerator;
 
         [SerializeField] private SampleStickData[] _levelData;
 
@@ -40,7 +40,7 @@ namespace MainGame
             _normalObj.transform.parent = transform;
             _levelGenerator = new LevelGenerator(_normalObj.transform, _levelData);
             _itemGenerator = new ItemGenerator(_normalObj.transform);
-            _bGGenerator = new BGGenerator(_normalObj.transform);
+            _bgGenerator = new BGGenerator(_normalObj.transform);
             Application.targetFrameRate = Application.isEditor ? -1 : 60;
             _isInited = false;
         }
@@ -49,7 +49,7 @@ namespace MainGame
         {
             _levelGenerator.Init(false);
             _itemGenerator.Init();
-            _bGGenerator.Init();
+            _bgGenerator.Init();
         }
 
         #region 与奖励场景相关的
@@ -78,8 +78,8 @@ namespace MainGame
         public void CreateFirstFloor()
         {
             currentIndex = 0;
-            _bGGenerator.GenGround(-CONST_LENGTH);
-            _bGGenerator.GenBGFar(-80);
+            _bgGenerator.GenGround(-CONST_LENGTH);
+            _bgGenerator.GenBGFar(-80);
             _GenNextFloor(25);
             _isInited = true;
         }
@@ -100,7 +100,7 @@ namespace MainGame
         public void Reset(bool isFromReward)
         {
             _levelGenerator.Reset(isFromReward);
-            _bGGenerator.Reset();
+            _bgGenerator.Reset();
             _itemGenerator.Reset();
             CreateFirstFloor();
         }
@@ -114,7 +114,7 @@ namespace MainGame
                 int x = i + currentIndex;
                 _levelGenerator.GenSticks(x);
                 _itemGenerator.GenItem(x);
-                _bGGenerator.GenBg(x);
+                _bgGenerator.GenBg(x);
             }
             currentIndex += genLength;
         }

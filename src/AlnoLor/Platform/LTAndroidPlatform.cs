@@ -25,7 +25,7 @@ namespace AlnoLor
             Application.OpenURL("market://details?id=" + (_packageName ?? Application.identifier));
         }
 
-        public bool IsGoogleServiceAvailble()
+        public bool IsGoogleServiceAvailable()
         {
             return Application.platform == RuntimePlatform.Android;
         }

@@ -10,8 +10,8 @@ namespace AlnoLor.Utils
     {
         private LocalData()
         {
-            isFirstLauch = GetBool(FIRST_LAUCH_KEY,true);
-            SaveBool(FIRST_LAUCH_KEY,false);
+            isFirstLaunch = GetBool(FIRST_LAUNCH_KEY,true);
+            SaveBool(FIRST_LAUNCH_KEY,false);
             MonoHelper.instance.AddAction(EActionType.APPLICATION_PAUSE, SaveAll);
         }
  
@@ -29,9 +29,9 @@ namespace AlnoLor.Utils
             }
         }
 
-        const string FIRST_LAUCH_KEY = "FIRST_LAUCH_KEY";
+        const string FIRST_LAUNCH_KEY = "FIRST_LAUCH_KEY";
 
-        public bool isFirstLauch
+        public bool isFirstLaunch
         {
             get; private set;
         }

@@ -22,21 +22,21 @@ namespace MainGame.Stage
         /// </summary>
         public MainLogic owner { get; private set; }
 
-        protected LTEventContainer _eventContaner;
+        protected LTEventContainer _eventContainer;
         protected abstract void FollowEvent();
 
         public BaseStage(EStageType id, MainLogic owner)
         {
             this.owner = owner;
             this.id = (int)id;
-            this._eventContaner = new LTEventContainer();
+            this._eventContainer = new LTEventContainer();
             FollowEvent();
         }
 
         public override void OnEnter(BaseState exitState, object param)
         {
             base.OnEnter(exitState, param);
-            _eventContaner.RegistAll();
+            _eventContainer.RegistAll();
             _nextStage = EStageType.NONE;
             if (exitState != null)
             {
@@ -61,7 +61,7 @@ namespace MainGame.Stage
         public override void OnExit(BaseState enterState, object param)
         {
             base.OnExit(enterState, param);
-            _eventContaner.UnRegistAll();
+            _eventContainer.UnRegistAll();
         }
 
     }
