@@ -9,9 +9,7 @@ public class AnchorObj : MonoBehaviour
         {
             return;
         }
-        var dir = pos - fromPos;
-        var angle = Vector3.SignedAngle(Vector3.up, dir, Vector3.right);
-        var rotation = Quaternion.Euler(0, 180 + 0, 30);
+        var rotation = Quaternion.Euler(0, 180, 30);
         transform.SetPositionAndRotation(pos, rotation);
     }
 }

@@ -103,8 +103,7 @@ public class FollowCamera : MonoBehaviour
 
     void _HandleResetCamera(object o)
     {
-        var v = (Vector3)o;
-        transform.localPosition = v;
+        transform.localPosition = (Vector3)o;
         m_offset = new Vector3(-2f, -3f, 0);
     }
 

@@ -69,7 +69,7 @@ public class GamePortal : MonoBehaviour
     float _GetRaycastHeight(Vector2 checkDir)
     {
         // Looks up to 1000 units along checkDir, hitting only colliders on _raycastLayer.
-        var hit = Physics2D.Raycast(transform.position, checkDir, 1000f, (int)_raycastLayer);
+        var hit = Physics2D.Raycast(transform.position, checkDir, 1000f, _raycastLayer);
         if (hit.transform != null)
         {
             return hit.point.y;

@@ -82,7 +82,7 @@ namespace MainGame
         }
         public void GenBGFar(int index)
         {
-            var key = string.Format("yuanjing01");
+            var key = "yuanjing01";
             var obj = AlnoLorObjPool.instance.GetObj(key);
             obj.transform.SetParent(_bgObj.transform);
             obj.transform.position = new Vector3(index, -2, 13);
@@ -91,8 +91,7 @@ namespace MainGame
 
         public void GenGround(int index)
         {
-            int indexUnit = 1;
-            var key = string.Format("ground_0{0}", indexUnit);
+            var key = "ground_01";
 
            
 
@@ -101,7 +100,7 @@ namespace MainGame
             obj.transform.position = new Vector3(index, 0, 0);
             obj.SetActive(true);
 
-            key = string.Format("plants");
+            key = "plants";
             obj = AlnoLorObjPool.instance.GetObj(key);
             obj.transform.SetParent(_bgObj.transform);
             obj.transform.position = new Vector3(index, 0, 0);

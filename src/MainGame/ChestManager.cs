@@ -57,8 +57,7 @@ namespace MainGame
             {
                 long timeSpanTicks = GlobalUnit.netTimeManager.netTime.Ticks - openTime;
                 System.TimeSpan timeSpan = new System.TimeSpan(timeSpanTicks);
-                float remainTime = needTime - (float)timeSpan.TotalMinutes - adTime;
-                return remainTime;
+                return needTime - (float)timeSpan.TotalMinutes - adTime;
             }
         }
 
@@ -166,7 +165,7 @@ namespace MainGame
             var itemOdds = _confMap[chestType].odds.AutoSubstring(1).SplitToInt(",");
             if (itemIds.Length != itemNums.Length || itemIds.Length != itemOdds.Length)
             {
-                throw new System.Exception(string.Format("数据异常,宝箱表异常"));
+                throw new System.Exception("数据异常,宝箱表异常");
             }
 
             for(int index = 0, len = itemIds.Length; index < len; index++)

@@ -19,7 +19,6 @@ namespace MainGame
              
             var coinPos = AlnoLor.UI.UIManager.instance.Get<UI_Coin>().img_token.transform.position;
             coinPos = UnityEngine.RectTransformUtility.WorldToScreenPoint(UIRoot.instance.uiCamera, coinPos);
-            coinPos.z = 0;
             coinPos.z = Mathf.Abs(Camera.main.transform.position.z - transform.position.z );
 
             var targetPos = Camera.main.ScreenToWorldPoint(coinPos);

@@ -55,7 +55,6 @@ namespace MainGame
             var checkDirection = _targetPoint - transform.position;
             _speed = _isFast ? 15f : 6f;
             float speedScale = 1f;
-            var distance = transform.position.x - playerTrans.position.x;
             if (transform.position.x - playerTrans.position.x < X_CHECK_DISTANCE && _fastTime > 0f)
             {
                 _fastTime -= Time.deltaTime;
@@ -66,7 +65,7 @@ namespace MainGame
                 speedScale = 0.8f;
             }
             _velocity = checkDirection.normalized * _speed * speedScale;
-            var pos = transform.position + (_velocity) * Time.deltaTime;
+            var pos = transform.position + _velocity * Time.deltaTime;
            
             var zAngle = Vector2.SignedAngle(Vector2.right, _velocity);
             _zAngle = Mathf.SmoothDamp(_zAngle, zAngle, ref _angleVelocity, 0.1f);

@@ -16,8 +16,7 @@ namespace MainGame
         
         public static void MoveRectTransform(this RectTransform rectTrans)
         {
-            var anchoredPosition3D = rectTrans.anchoredPosition3D;
-            rectTrans.anchoredPosition3D = anchoredPosition3D + new Vector3(0, -50, 0);
+            rectTrans.anchoredPosition3D += new Vector3(0, -50, 0);
         }
     }
 }

@@ -129,8 +129,7 @@ namespace MainGame
 
         void _GenCoinAndEnergy(int index)
         {
-            var isGenCoin = _GenCoin(index);
-            _GenEnergy(index, isGenCoin);
+            _GenEnergy(index, _GenCoin(index));
         }
 
         void _GenFish(int index)

@@ -100,9 +100,7 @@ namespace MainGame
                         _currentSpeed = 0;
                 }
                 _currentSpeed -= 20 * Time.deltaTime * swingV3.y;
-                Vector3 currV3 = swingV3 * _currentSpeed;
-
-                owner.velocity = currV3;
+                owner.velocity = swingV3 * _currentSpeed;
                 Vector3 newPos = owner.transform.localPosition + owner.velocity * Time.deltaTime;
                 Vector3 normal = (newPos - pivot).normalized;
                 Vector3 lockPos = pivot + normal * owner.linkData.linkLength;

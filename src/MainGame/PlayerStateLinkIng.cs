@@ -70,8 +70,7 @@ namespace MainGame
             Vector3 pivot = owner.linkData.linkPos;
             Vector3 playerPos = owner.transform.localPosition;
             Vector3 deltaDis = playerPos - pivot;
-            Vector3 currV3 = Vector3.Cross(deltaDis, Vector3.back).normalized * _speed;
-            owner.velocity = currV3;
+            owner.velocity = Vector3.Cross(deltaDis, Vector3.back).normalized * _speed;
             owner.transform.localPosition += owner.velocity * Time.deltaTime;
 
             if (!owner.isPressed)

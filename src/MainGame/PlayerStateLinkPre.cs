@@ -65,7 +65,6 @@ namespace MainGame
             owner.transform.localPosition += owner.velocity * Time.deltaTime;
             owner.linkData.currentLinkLength += Time.deltaTime * GameCommon.linkSpeed;
             var percent = Mathf.Clamp01(owner.linkData.currentLinkLength / owner.linkData.linkLength);
-            var currLinkPos = (owner.linkData.linkPos - owner.transform.localPosition) * percent + owner.transform.localPosition;
 
             if (percent >= 1)
             {

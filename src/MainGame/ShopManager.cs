@@ -99,8 +99,7 @@ namespace MainGame
         }
         private void _HandleShopUnlockCheck(object o)
         {
-            var isUnlock = _RefreshShopItems();
-            if (isUnlock)
+            if (_RefreshShopItems())
             {
                 SaveAll();
                 var newNum = _CountNewItemNum();
@@ -251,8 +250,7 @@ namespace MainGame
             {
                 playerItem.unlockState = _saveData.GetItemState(playerItem.id);
 
-                var isSelected = _saveData.IsPlayerSelected(playerItem.id);
-                if (isSelected)
+                if (_saveData.IsPlayerSelected(playerItem.id))
                 {
                     SelectPlayer(playerItem);
                     isFoundSelectItem = true;
@@ -263,8 +261,7 @@ namespace MainGame
                 _saveData.selectRoldID = _playerList[0].id;
                 foreach (var playerItem in _playerList)
                 {
-                    var isSelected = _saveData.IsPlayerSelected(playerItem.id);
-                    if (isSelected)
+                    if (_saveData.IsPlayerSelected(playerItem.id))
                     {
                         SelectPlayer(playerItem);
                         isFoundSelectItem = true;

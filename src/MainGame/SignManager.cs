@@ -36,9 +36,8 @@ namespace MainGame
 
         public SignManager()
         {
-            bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable;
             //如果时间可用 那么就直接可以做判断
-            if (isNetAvailable)
+            if (MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable)
             {
                 _DoCheck();
             }
@@ -93,9 +92,8 @@ namespace MainGame
 
         private void _Update()
         {
-            bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable;
             //如果时间可用 那么就直接可以做判断
-            if (isNetAvailable)
+            if (MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable)
             {
                 _DoCheck();
                 LTTimeManager.instance.RemoveTimer(_timerId);

@@ -123,8 +123,7 @@ namespace MainGame
                                 {
                                     case EChestState.NO_OPEN:
                                     case EChestState.NEW_GET:
-                                        bool hasInProgress = ChestManager.instance.CheckIsAnyInProgress();
-                                        if (hasInProgress)
+                                        if (ChestManager.instance.CheckIsAnyInProgress())
                                         {
                                             AlnoLor.LTEventCenter.SendNotify("OPEN_TOAST_UI", "Another unlock is in progress");
                                         }

@@ -62,8 +62,7 @@ namespace MainGame
             else
             {
                 //检测网络是否可用
-                bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable;
-                if (!isNetAvailable)
+                if (!MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable)
                 {
                     AlnoLor.LTEventCenter.SendNotify("OPEN_TOAST_UI", "Failed to connect time server");
                     return;
@@ -89,8 +88,7 @@ namespace MainGame
                     AlnoLor.LTEventCenter.SendNotify("REFRESH_SHOP_ITEM");
 
                     //检测网络是否可用
-                    bool isNetAvailable = MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable;
-                    if (!isNetAvailable)
+                    if (!MainGame.GlobalUnit.netTimeManager.isNetTimeAvailable)
                     {
                         AlnoLor.LTEventCenter.SendNotify("OPEN_TOAST_UI", "Failed to connect time server");
                         return;

@@ -216,10 +216,9 @@ namespace MainGame
             text_addcoin_score.text = scoreCoin.ToString();
             int scoreToken = GameManager.instance.tokenCount;
             int additionCoin = Mathf.FloorToInt(scoreToken * 1.0f / 10);
-            int addToken = additionCoin;
 
             text_integra.text = scoreToken + string.Empty;
-            text_addcoin.text = addToken + string.Empty;
+            text_addcoin.text = additionCoin + string.Empty;
             GameManager.instance.AddCoin(additionCoin + scoreCoin);
 
             panel_continue.SetActive(false);

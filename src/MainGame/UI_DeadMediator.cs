@@ -69,8 +69,7 @@ namespace MainGame
         private void _OnClickRank()
         {
             MainGame.GlobalUnit.audioManager.PlayOneShot(AudioIDs.BUTTON);
-            bool isSuccess = GameServiceHelper.instance.ShowLeaderBoard();
-            if (!isSuccess)
+            if (!GameServiceHelper.instance.ShowLeaderBoard())
             {
                 AlnoLor.LTEventCenter.SendNotify("OPEN_TOAST_UI", "unconnect game service");
             }

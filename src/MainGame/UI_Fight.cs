@@ -36,7 +36,7 @@ namespace MainGame
             text_progress = _uiSeeker.SeekUI<Text>("*progress_super/*text_progress");
             img_cover = _uiSeeker.SeekUI<Image>("*img_cover");
             _eventContainer.BindEvent("UPDATE_SCORE", _HandleUpdateScore, false);
-            _eventContainer.BindEvent("THROUGH_PORTAL", new Action<object>(_HandleThroughPortal), false);
+            _eventContainer.BindEvent("THROUGH_PORTAL", _HandleThroughPortal, false);
             _eventContainer.BindEvent("UPDATE_ENERGY", _HandleEnergyChange, false);
             _eventContainer.BindEvent("START_FADEIN", _HandleStartFadeIn, false);
             _eventContainer.BindEvent("START_FADEOUT", _HandleStartFadeOut, false);
@@ -79,7 +79,7 @@ namespace MainGame
 
         private void _HandleEnergyChange()
         {
-            progress_super.value = (float)GameManager.instance.energyCount;
+            progress_super.value = GameManager.instance.energyCount;
             text_progress.text = GameManager.instance.energyCount + "%";
         }
 

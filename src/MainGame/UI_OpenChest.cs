@@ -129,8 +129,6 @@ namespace MainGame
                     item.gameObject.SetActive(true);
                 }
             }
-            var tempTrans = UIManager.instance.Get<UI_Idle>().img_coin.transform;
-            var tempOriginal = tempTrans.position;
             _AutoAddTimer(1, _OnHandleOpen, 1);
         }
 

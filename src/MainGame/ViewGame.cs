@@ -256,7 +256,6 @@ namespace MainGame
             _player.Init();
             yield return null;
 
-            var isFirstLaunch = AlnoLor.Utils.LocalData.instance.isFirstLaunch;
             // The idle UI opens only after the whole scene and the player model are ready.
             AlnoLor.LTEventCenter.SendNotify(UI.NtMessage.OPEN_IDLE_UI);
 
