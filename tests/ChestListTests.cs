@@ -7,7 +7,7 @@ using MainGame;
 using Xunit;
 
 /// <summary>
-/// Issue 8's jobs through the host: the chest list opened from the idle screen. Chests come only from
+/// Jobs through the host: the chest list opened from the idle screen. Chests come only from
 /// race fish caught in a run, so a test saves them first as the game does (ChestManager.STORE_KEY).
 /// </summary>
 public class ChestListTests

@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue 6's jobs through the host: the death screen's ways on after a crash.
+/// Jobs through the host: the death screen's ways on after a crash.
 /// </summary>
 public class DeathTests
 {

@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 5's jobs through the host: the run from the first tap to the crash.
+/// Jobs through the host: the run from the first tap to the crash.
 /// </summary>
 public class RunTests
 {

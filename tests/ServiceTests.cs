@@ -12,7 +12,7 @@ using UnityEngine.SocialPlatforms;
 using Xunit;
 
 /// <summary>
-/// Issue 9's jobs through the host: purchases, restore, Facebook, leaderboard, statistics, analytics.
+/// Jobs through the host: purchases, restore, Facebook, leaderboard, statistics, analytics.
 /// </summary>
 public class ServiceTests
 {

@@ -9,7 +9,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// Issue 7's jobs through the host: the shop's skins, mounts and chests. Stats, fragments and chests
+/// Jobs through the host: the shop's skins, mounts and chests. Stats, fragments and chests
 /// (which come from runs) are written to the saved data first, under the game's own keys.
 /// </summary>
 public class ShopTests

@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Issue 4's jobs through the host: launch, daily sign-in, tutorial dialog, music.
+/// Jobs through the host: launch, daily sign-in, tutorial dialog, music.
 /// </summary>
 public class StartTests
 {
