@@ -119,18 +119,18 @@ namespace MainGame
                     btn_start.gameObject.SetActive(false);
                     btn_watchAD.gameObject.SetActive(true);
                     img_time.gameObject.SetActive(true);
-                    _AutoAddTimer(0.1f, _PerSecondUpdate, -1);
-                    _AutoAddTimer(0.5f, _PerFrameUpdate, -1);
+                    _AutoAddTimer(0.1f, _RefreshRemainTime, -1);
+                    _AutoAddTimer(0.5f, _RotateTick, -1);
                     break;
             }
 
         }
 
-        private void _PerFrameUpdate()
+        private void _RotateTick()
         {
             img_tick.transform.Rotate(new Vector3(0, 0, -15f));
         }
-        private void _PerSecondUpdate()
+        private void _RefreshRemainTime()
         {
             text_time.text = cacheItem.chestData.remainTime;
             if (cacheItem.chestData.remainCoin <= 0)

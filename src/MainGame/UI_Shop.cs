@@ -114,8 +114,8 @@ namespace MainGame
             UpdateShopItems(EShopItemType.PLAYER);
             _isChestViewed = false;
             base._OnPreShow();
-            _AutoAddTimer(0.1f, _PerSecondUpdate);
-            _PerSecondUpdate();
+            _AutoAddTimer(0.1f, _RefreshChestTab);
+            _RefreshChestTab();
         }
 
         //refresh scrollview using data (with new total count)
@@ -160,8 +160,8 @@ namespace MainGame
             btn_chest.interactable = (showType != EShopItemType.CHEST);
         }
 
-        //refresh cell textt (countdown timer)
-        private void _PerSecondUpdate()
+        //refresh cell text (countdown timer)
+        private void _RefreshChestTab()
         {
             switch (showType)                                                       //specially when showing chest tab
             {
